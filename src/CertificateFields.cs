@@ -35,12 +35,12 @@ namespace cyredex {
 					CertificateInMemory = false;
 					return;
 				}
-				serverCertificate = TalviTra.fromHex(hex);
+				serverCertificate = Hatzfana.fromHex(hex);
 				certificateLength = hex.Length;
 				CertificateInMemory = true;
 			}
 			catch (Exception e) {
-				TalviTra.showException(e);
+				CIPUtils.showException(e);
 			}
 		}
 
@@ -53,10 +53,10 @@ namespace cyredex {
 					return "0";
 				if (serverCertificate == null)
 					throw new Exception("No certificate found.");
-				return TalviTra.toHex(serverCertificate);
+				return Hatzfana.toHex(serverCertificate);
 			}
 			catch (Exception e) {
-				TalviTra.showException(e);
+				CIPUtils.showException(e);
 				return "";
 			}
 		}
@@ -110,7 +110,7 @@ namespace cyredex {
 					byte[] bData;
 					certificate.SaveToBuffer(out bData);
 
-					if (!TalviTra.compareArray(bData, serverCertificate)) { // different certificate
+					if (!CIPUtils.compareArray(bData, serverCertificate)) { // different certificate
 						if (BlockCertificateAcceptance)
 							return false;
 						DialogResult result = MessageBox.Show("Invalid certificate. Override yours?",
@@ -136,7 +136,7 @@ namespace cyredex {
 							DialogResult result = MessageBox.Show("Invalid certificate. Override yours?",
 								"Select", MessageBoxButtons.YesNo, MessageBoxIcon.Question);
 							if (result == DialogResult.Yes) {
-								sComments = "The " + TalviTra.BRANDING + " Server has presented the following\nReplacement security certificate.";
+								sComments = "The " + CIPUtils.BRANDING + " Server has presented the following\nReplacement security certificate.";
 								File.Delete(certificateFileName);
 								fileExists = false;
 							}
@@ -155,8 +155,8 @@ namespace cyredex {
 					if (BlockCertificateAcceptance)
 						return false;
 					DlgCertificateAcceptance dialog = new DlgCertificateAcceptance();
-					TalviTra.setColors(dialog, easyIntegrator);
-					sComments = "The " + TalviTra.BRANDING + " has presented the following\nsecurity certificate.";
+					CIPUtils.setColors(dialog, easyIntegrator);
+					sComments = "The " + CIPUtils.BRANDING + " has presented the following\nsecurity certificate.";
 					dialog.setComponents(false, issuer, sComments,
 						false, easyIntegrator.communicationFields.MachineNameIP, easyIntegrator.communicationFields.Port,
 						certificate.ValidTo);
@@ -183,20 +183,20 @@ namespace cyredex {
 
 			bool issuerPresent = false;
 			bool certificateValid = true;
-			String sComments = "The  " + TalviTra.BRANDING + " Server has presented the following\nsecurity certificate.";
+			String sComments = "The  " + CIPUtils.BRANDING + " Server has presented the following\nsecurity certificate.";
 
 			if (certificate.ValidFrom > DateTime.Now) {
-				sComments = "The  " + TalviTra.BRANDING + " Server has presented a security certificate that "
+				sComments = "The  " + CIPUtils.BRANDING + " Server has presented a security certificate that "
 					+ "CANNOT be trusted. The ceritifcate is NOT valid yet!";
 				certificateValid = false;
 			}
 			if (certificate.ValidTo < DateTime.Now) {
-				sComments = "The  " + TalviTra.BRANDING + " Server has presented a security certificate that "
+				sComments = "The  " + CIPUtils.BRANDING + " Server has presented a security certificate that "
 					+ "CANNOT be trusted. The ceritifcate has EXPIRED!";
 				certificateValid = false;
 			}
 			if (!"MivoNo Server".Equals(certificate.IssuerName.CommonName)) {
-				sComments = "The  " + TalviTra.BRANDING + " Server has presented a security certificate that "
+				sComments = "The  " + CIPUtils.BRANDING + " Server has presented a security certificate that "
 					+ "CANNOT be trusted. The Common Name is NOT valid!";
 				certificateValid = false;
 
@@ -209,7 +209,7 @@ namespace cyredex {
 			sIssuer += "C=" + certificate.IssuerName.Country;
 			if (!certificateValid) {
 				DlgCertificateAcceptance dialog = new DlgCertificateAcceptance();
-				TalviTra.setColors(dialog, easyIntegrator);
+				CIPUtils.setColors(dialog, easyIntegrator);
 				dialog.setComponents(issuerPresent, sIssuer, sComments,
 					!certificateValid, easyIntegrator.communicationFields.MachineNameIP, easyIntegrator.communicationFields.Port,
 					certificate.ValidTo);
@@ -249,7 +249,7 @@ namespace cyredex {
 			catch (Exception) {
 				return false;
 			}
-			return TalviTra.compareArray(bytes, certData);
+			return CIPUtils.compareArray(bytes, certData);
 		}
 
 		internal void SetServerCertificate(byte[] data) {

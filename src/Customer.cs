@@ -384,7 +384,7 @@ namespace cyredex
             if (transObject.CreditCardData != null && transObject.CreditCardData.CardNumber != null)
             {
                 easyIntegrator.resultsFields.MaskedAccount =
-                    CIPUtils.maskAndTruncate(transObject.CreditCardData.CardNumber);
+                    Swipe.maskAndTruncate(transObject.CreditCardData.CardNumber);
 
                 easyIntegrator.resultsFields.AccountCardType =
                     CIPUtils.customerCardType(transObject.CreditCardData.CardType);
@@ -393,7 +393,7 @@ namespace cyredex
             else if (transObject.CheckData != null && transObject.CheckData.Account != null)
             {
                 easyIntegrator.resultsFields.MaskedAccount = 
-                    CIPUtils.maskAndTruncate(transObject.CheckData.Account);
+                    Swipe.maskAndTruncate(transObject.CheckData.Account);
                 easyIntegrator.resultsFields.AccountCardType = "CK";
             }
         }
@@ -523,7 +523,7 @@ namespace cyredex
                     PaymentID = frm.methodID;
                     setAsDefault(null, PaymentID);
                     easyIntegrator.resultsFields.ResultMessage = "Payment " + PaymentID + " Added";
-                    easyIntegrator.resultsFields.MaskedAccount = CIPUtils.maskAndTruncate(
+                    easyIntegrator.resultsFields.MaskedAccount = Swipe.maskAndTruncate(
                         frm.payment.CreditCardData.CardNumber);
                     easyIntegrator.resultsFields.AccountCardType = CIPUtils.customerCardType(
                         frm.payment.CreditCardData.CardType);
@@ -603,7 +603,7 @@ namespace cyredex
                     PaymentID = frm.methodID;
                     setAsDefault(null, PaymentID);
                     easyIntegrator.resultsFields.ResultMessage = "Payment " + PaymentID + " Added";
-                    easyIntegrator.resultsFields.MaskedAccount = CIPUtils.maskAndTruncate(
+                    easyIntegrator.resultsFields.MaskedAccount = Swipe.maskAndTruncate(
                         frm.payment.CheckData.Account);
                     easyIntegrator.resultsFields.AccountCardType = CIPUtils.customerCardType(
                         frm.payment.CheckData.AccountType);
@@ -961,7 +961,9 @@ namespace cyredex
             }
             finally 
             {
-                if (request != null) request.GetRequestStream().Close();
+                // The request stream is closed once written; asking for it after the request was
+                // sent throws, so only a request left without a response is released (aborted).
+                if (r == null && request != null) request.Abort();
                 if (r != null) r.GetResponseStream().Close(); 
             }
             return result;
@@ -1064,13 +1066,12 @@ namespace cyredex
 
         private void validateUri(string s, bool inTestMode)
         {
-            // A dot is prepended so a bare host like "payments.example" also matches its
-            // ".payments.example" suffix check.
+            // A dot is prepended so a bare host like "mivonogserver1.example" also matches its
+            // ".mivonogserver1.example" suffix check.
             String url = "." + s.ToLower();
-            bool valid = url.Contains(".payments.example") ||
-                url.Contains(".paymentstest.example") ||
-                url.Contains(".giftserver1.example") ||
-                url.Contains(".giftserver2.example");
+            bool valid = url.Contains(".mivonotestserver.example") ||
+                url.Contains(".mivonogserver1.example") ||
+                url.Contains(".mivonogserver2.example");
             if (!valid)
                 throw new Exception("Invalid gift server URL.");
         }
@@ -1328,7 +1329,7 @@ namespace cyredex
                                 checkData = new CheckData();
                                 checkData.Account = getAttribute(Fields.ACCOUNT_DATA);
                                 easyIntegrator.resultsFields.MaskedAccount =
-                                    CIPUtils.maskAndTruncate(checkData.Account);
+                                    Swipe.maskAndTruncate(checkData.Account);
                                 checkData.Routing = getAttribute(Fields.ROUTING);
                                 checkData.AccountType = getAttribute(Fields.ACH_TYPE);
                                 checkData.RecordType = getAttribute(Fields.ACH_FORMAT);
@@ -1479,7 +1480,7 @@ namespace cyredex
                     easyIntegrator.resultsFields.MaskedAccount = payment.CheckData.Account;
                     easyIntegrator.resultsFields.AccountCardType = "CK";
                 }
-                easyIntegrator.resultsFields.MaskedAccount = CIPUtils.maskAndTruncate(
+                easyIntegrator.resultsFields.MaskedAccount = Swipe.maskAndTruncate(
                     easyIntegrator.resultsFields.MaskedAccount);
             }
 
@@ -1543,7 +1544,7 @@ namespace cyredex
             {
                 // get original payment
                 PaymentMethod payment = null;
-                foreach (PaymentMethod p in customerObject.PaymentMethods)
+                foreach (PaymentMethod p in this.customerObject.PaymentMethods)
                 {
                     if (p.MethodID == paymentID)
                     {

@@ -26,10 +26,10 @@ namespace cyredex {
 			edtName.Text = paymentMethod.MethodName;
 			if(isCheck) {
 				lblCardType.Text = paymentMethod.CheckData.AccountType;
-				lblAccount.Text  = paymentMethod.CheckData.AccountType + " " + CIPUtils.maskAndTruncate(paymentMethod.CheckData.Account);
+				lblAccount.Text  = paymentMethod.CheckData.AccountType + " " + Swipe.maskAndTruncate(paymentMethod.CheckData.Account);
 			} else {
 				lblCardType.Text = CIPUtils.getCardName(CIPUtils.customerCardType(paymentMethod.CreditCardData.CardType));
-				lblAccount.Text = CIPUtils.getCardName(CIPUtils.customerCardType(paymentMethod.CreditCardData.CardType)) + " " + CIPUtils.maskAndTruncate(paymentMethod.CreditCardData.CardNumber);
+				lblAccount.Text = CIPUtils.getCardName(CIPUtils.customerCardType(paymentMethod.CreditCardData.CardType)) + " " + Swipe.maskAndTruncate(paymentMethod.CreditCardData.CardNumber);
 			}
 		}
 

@@ -79,38 +79,38 @@ namespace cyredex
 		#region Private Properties //////////////////////////////////////////////////////////////////
 
 		/// <summary>
-		/// Indexes 1 to 12 are read from this 12-entry table.
+		/// 1-based positions of the 12 approval characters that Ingenico6550.embedApproval inserts,
+		/// each counted once the characters before it are removed.
 		/// </summary>
-		private int[] primes = { 0x01, 0x03, 0x05, 0x07, 0x0B, 0x0D, 0x11, 0x13, 0x17, 0x1D, 0x1F, 0x25 };
+		private static int[] primes = { 0x01, 0x03, 0x05, 0x07, 0x0B, 0x0D, 0x11, 0x13, 0x17, 0x1D, 0x1F, 0x25 };
 
 		#endregion
 
 		#region Private Methods /////////////////////////////////////////////////////////////////////
 
-		private string getRawSignature(string signature)
+		private static string getRawSignature(string signature)
 		{
 			string r = signature;
 			for (int i = 1; i <= 12; i ++)
-				if (r.Length > primes[i])
-					r.Remove(primes[i], 1);
+				if (r.Length > primes[i - 1] - 1)
+					r = r.Remove(primes[i - 1] - 1, 1);
 				else
-					r.Remove(r.Length,1);
+					r = r.Remove(r.Length,1);
 			return r;
 		}
 
-		private int hexToDecimal(string hex)
+		private static int hexToDecimal(string hex)
 		{
 			return int.Parse(hex, System.Globalization.NumberStyles.HexNumber);
 		}
 
 		/// <summary>
-		/// Decodes the text in textBox1, not the argument, into points in x and y. The coordinate 0
+		/// Decodes the signature into strokes and their bounding box. The marker -11 in x and y
 		/// appears to the left of the first point and after each byte 0x70, which starts a new
 		/// stroke and resets the running position.
 		/// </summary>
-		private  void showImage(string signature, bool requestNewSignature)
+		internal static List<Point[]> getStrokes(string signature, out Rectangle bounds)
 		{
-			signature = this.textBox1.Text;
 			// Buffers are fixed at 1000 entries, so signatures and point counts must stay below
 			// that.
 			int[] s = new int[1000];
@@ -123,7 +123,7 @@ namespace cyredex
 			int aMinY   =  1000000;
 			int aMaxY   = -1000000;
 
-            string rawSignature = this.getRawSignature(signature);
+            string rawSignature = getRawSignature(signature);
 
 			xx = 0;
 			yy = 0;
@@ -138,7 +138,7 @@ namespace cyredex
             string debug = "";
 			i = i + 1;
 
-            for (p = 0; p <= j; p++)
+            for (p = 0; p < j; p++)
             {
                 if (s[p] == hexToDecimal("70"))
                 {
@@ -208,13 +208,13 @@ namespace cyredex
 
                         g = s[p] - hexToDecimal("20"); /* 20 - 2F */
                         // A relative move takes three bytes. dx is ((b0-0x20)<<3) | bits 3-5 of
-                        // (b2-0x20). dy is ((b1-0x20)<<3) | bits 0-2 of (b2-0x20).
+                        // (b2-0x20). dy is ((b1-0x20)<<3) | bits 0-2 of (b2-0x20). Both are 9-bit signed.
                         g = g << 3;
                         w = s[p + 2] - hexToDecimal("20"); /* 20 - 5F */
                         w = w &  hexToDecimal("38");
                         w = w >> 3;
                         dx = g | w;
-                        dx = dx << 7;
+                        dx = (short)(dx << 7);
 
 						dx = dx >> 7;
 
@@ -224,7 +224,7 @@ namespace cyredex
                         w = s[p + 1] - hexToDecimal("20");
                         w = w &  hexToDecimal("07");
                         dy = g | w;
-                        dy = dy << 7;
+                        dy = (short)(dy << 7);
 						dy = dy >> 7;
                         p = p + 1;
 
@@ -247,6 +247,21 @@ namespace cyredex
                     }
                 }
             }           
+			bounds = Rectangle.FromLTRB(aMinX, aMinY, aMaxX, aMaxY);
+			List<Point[]> strokes = new List<Point[]>();
+			List<Point> stroke = new List<Point>();
+			for (int k = 1; k <= i; k++)
+			{
+				if (k == i || x[k] == -11)
+				{
+					if (stroke.Count > 0)
+						strokes.Add(stroke.ToArray());
+					stroke.Clear();
+				}
+				else
+					stroke.Add(new Point(x[k], y[k]));
+			}
+			return strokes;
 		}
 		#endregion
 

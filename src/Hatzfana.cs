@@ -158,7 +158,7 @@ namespace cyredex
         /**
         * This function simply returns the object as a hex string.
         */
-        private static string toHex(byte[] data)
+        internal static string toHex(byte[] data)
         {
             string theHex = "";
             for (int i = 0, j = data.Length; i != j; ++i)

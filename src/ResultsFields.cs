@@ -263,7 +263,7 @@ namespace cyredex
                         " - ResultStatus: " + CIPUtils.booleanString(ResultStatus) +
                         " - Signature: " + Signature +
                         " - TransactionType: " + TransactionType +
-                        " - UniqueTransID: " + CIPUtils.maskAndTruncate(UniqueTransID);
+                        " - UniqueTransID: " + Swipe.maskAndTruncate(UniqueTransID);
                     log.log(t);
                 }
             }

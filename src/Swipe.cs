@@ -18,7 +18,8 @@ namespace cyredex
         public static string t2End = T2_END;
 
         private static String account = null;
-        private static String expMMYY = null;
+        internal static String expMMYY = null;
+        internal static String billingName = "";
         internal static String swipeError = "Incomplete track data - please swipe again.";
 
         internal static bool isOnlyTrack1(string swipe)
@@ -177,6 +178,7 @@ namespace cyredex
 
         internal static String getAccount(String swipe)
         {
+            billingName = "";
             if (swipe == null || swipe.Length == 0)
             {
                 account = "";
@@ -263,6 +265,7 @@ namespace cyredex
                 strBilling = strBilling.Trim();
                 len = strBilling.IndexOf("/");
                 if (len > 0) strBilling = strBilling.Substring(len + 1) + " " + strBilling.Substring(0, len);
+                billingName = strBilling;
             }
 
             account = swipeString;

@@ -120,7 +120,7 @@ namespace cyredex
 					" - Level2OrderNumber: ", Level2OrderNumber,
 					" - Level2Tax: ", Level2Tax,
 					" - TransactionReference: ", TransactionReference,
-					" - UniqueTransRef: ", CIPUtils.maskAndTruncate(UniqueTransRef),
+					" - UniqueTransRef: ", Swipe.maskAndTruncate(UniqueTransRef),
 					" - Computer Name: ", Environment.MachineName,
 					" - Version: ", EasyIntegrator.Version
 				});
