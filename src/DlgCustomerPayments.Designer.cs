@@ -68,12 +68,12 @@ namespace cyredex {
             // colName
             // 
             colName.Text = "Name";
-            colName.Width = 135;
+            colName.Width = 127;
             // 
             // colAccount
             // 
             colAccount.Text = "Account";
-            colAccount.Width = 115;
+            colAccount.Width = 125;
             // 
             // colExpires
             // 

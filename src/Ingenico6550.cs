@@ -339,8 +339,9 @@ namespace cyredex
           for (var i = 0; i < qtyBlocks; i++) {
             reply = sendCommand(@"29.1000070" + i, true);
             cleanReply();
-            // Each block's data starts after the 11-character response header "29.2000070n".
-            signature += reply.Substring(11);
+            // Each block's data runs from after the 11-character response header "29.2000070n" up
+            // to the ETX, so the ETX and its LRC stay out of the signature.
+            signature += reply.Substring(11, reply.IndexOf(ETX) - 11);
             printLog("signature: ", signature);
           }
           sendAck();

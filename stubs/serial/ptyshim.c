@@ -1,8 +1,9 @@
 /*
- * Stands in for the modem lines of a real serial port. Loaded with LD_PRELOAD under mono so that
- * System.IO.Ports.SerialPort can open a pseudo-terminal (the simulated PIN pad and contactless
- * reader): a pseudo-terminal has no modem or break lines and refuses those ioctls, so on a
- * pseudo-terminal they succeed here, and TIOCMGET reports DTR, RTS, CTS, DSR and carrier up.
+ * Stands in for the modem lines and line settings of a real serial port. Loaded with LD_PRELOAD
+ * under mono so that System.IO.Ports.SerialPort can open a pseudo-terminal (the simulated PIN
+ * pad and contactless reader): a pseudo-terminal has no modem or break lines and refuses those
+ * ioctls, so on a pseudo-terminal they succeed here, and TIOCMGET reports DTR, RTS, CTS, DSR
+ * and carrier up.
  * A pseudo-terminal also keeps 8 data bits without parity whatever is asked, and the C library's
  * tcsetattr then fails; so on a pseudo-terminal tcsetattr asks for 8 data bits without parity and
  * remembers the c_cflag asked for, which tcgetattr reports.
