@@ -14,6 +14,7 @@ Answers:
 
 Usage: localserver.py --port 9010[:LicenseName] [--port 9011:Other] [--server-id ID ...]
                       [--issuer "MivoNo Server"] [--silent-port 9012] [--fee 3.0]
+                      [--certificate-out FILE]
 A fresh self-signed certificate (issuer = subject, common name --issuer) is made at start-up
 with the openssl command. It prints "ready" once every port listens.
 """
@@ -203,7 +204,7 @@ def read_message(conn):
     return data.rstrip(b"\0").decode("utf-8")
 
 
-def make_context(issuer):
+def make_context(issuer, certificate_out):
     with tempfile.TemporaryDirectory() as tmp:
         subprocess.run(["openssl", "req", "-x509", "-newkey", "rsa:2048", "-nodes", "-days", "365",
                         "-keyout", tmp + "/key.pem", "-out", tmp + "/cert.pem",
@@ -211,6 +212,9 @@ def make_context(issuer):
                        check=True, capture_output=True)
         ctx = ssl.SSLContext(ssl.PROTOCOL_TLS_SERVER)
         ctx.load_cert_chain(tmp + "/cert.pem", tmp + "/key.pem")
+        if certificate_out:  # the DER certificate as hex, as a point of sale may hold it
+            with open(tmp + "/cert.pem") as pem, open(certificate_out, "w") as out:
+                out.write(ssl.PEM_cert_to_DER_cert(pem.read()).hex())
     return ctx
 
 
@@ -243,8 +247,9 @@ def main():
     parser.add_argument("--silent-port", type=int, action="append", default=[],
                         help="accepts TLS, reads, never answers")
     parser.add_argument("--fee", type=float, default=3.0, help="credit fee rate in percent")
+    parser.add_argument("--certificate-out", help="file to write the server certificate to, as hex")
     args = parser.parse_args()
-    ctx = make_context(args.issuer)
+    ctx = make_context(args.issuer, args.certificate_out)
     for spec in args.port:
         port, _, name = spec.partition(":")
         serve(int(port), name or "License " + port, ctx, args, False)
