@@ -6,7 +6,7 @@
 set -e
 cd "$(dirname "$0")"
 mode=$1; shift
-[ -f Example/bin/Debug/net48/Example.exe ] || dotnet build -v q Example/Example.csproj >/dev/null
+dotnet build -v q Example/Example.csproj >/dev/null
 start() {  # start NAME ARGS...: starts a stand-in in the background and waits for its "ready"
     log=/tmp/cip-$1.log; shift
     python3 -u "$@" >"$log" 2>&1 &

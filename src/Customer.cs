@@ -1554,6 +1554,9 @@ namespace cyredex
                 }
                 if (payment == null)
                     throw new System.Exception("PaymentID not found.");
+                // Read before the copy: getLocalCustomerObject below makes the copy, whose
+                // methods have other ids, the customerObject.
+                populateResultsFromPayment(paymentID);
                 String account = "";
                 String checkAccount = "";
                 String sort = payment.SecondarySort;
@@ -1576,8 +1579,6 @@ namespace cyredex
                 }
                 // run transaction with new payment id
                 ret = client.runCustomerTransaction(token, customerRef, transactionDetails, command, newPaymentID);
-
-                populateResultsFromPayment(paymentID);
 
                 // delete the newly created customer object
                 client.deleteCustomer(token, customerRef);

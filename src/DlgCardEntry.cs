@@ -92,7 +92,7 @@ namespace cyredex {
 		}
 
 		private void edtSwipe_KeyUp(object sender, KeyEventArgs e) {
-			if(e.KeyCode != Keys.Enter)
+			if(e.KeyCode != Keys.Enter || edtSwipe.Text.Length == 0)
 				return;
 			try {
 				easyIntegrator.parseSwipe(edtSwipe.Text, edtName, edtAccount, lblCardType, edtExpDate);
@@ -216,7 +216,7 @@ namespace cyredex {
 				msr.stopReading();
 			if(vivo != null)
 				vivo.stopQuery();
-			if(terminal != null && !terminalCard)
+			if(terminal != null)
 				terminal.stopReading();
 		}
 

@@ -64,6 +64,9 @@ namespace cyredex
 				if (devices.pinPad != null)
 					pinPad = new VeriFone(devices.pinPad);
 			}
+			// Customer's calls (Register's TestAccount, UpdateCustomer...) need the gateway's tokens and URL.
+			if (configFields.inCustomerMode())
+				customer.setConnectionParams(communicationFields);
 			log.activate(configFields.LogActive, configFields.LogDate);
 			log.lookForFile();
 		}
@@ -160,10 +163,13 @@ namespace cyredex
 			return resultsFields.ResultStatus;
 		}
 
-		/// <summary>Checks transFields as the code implies before anything is sent.</summary>
+		/// <summary>
+		/// Checks transFields as the code implies before anything is sent. A sale, return or auth
+		/// on an earlier reference (Trans.isTransWithPassphrase) needs no account.
+		/// </summary>
 		private void validate()
 		{
-			if (Trans.needsAccount(transFields.TransType) && CIPUtils.isBlank(transFields.AccountData))
+			if (Trans.needsAccount(transFields.TransType) && !Trans.isTransWithPassphrase(transFields) && CIPUtils.isBlank(transFields.AccountData))
 				throw new Exception("No account data.");
 			if (transFields.AmountTotal < 0)
 				throw new Exception(Errors.Invalid_amount);

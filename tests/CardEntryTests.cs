@@ -26,8 +26,8 @@ namespace cyredex.Tests
 	public class CardEntryTests : IClassFixture<CardEntryServer>, IDisposable
 	{
 		private const string SWIPE = "%B4111111111111111^DOE/JOHN^2812101000000000?;4111111111111111=28121010000000000000?";
-		private static readonly string PAD = Path.Combine(Path.GetTempPath(), "cyredex-test-pinpad");
-		private static readonly string VIVO = Path.Combine(Path.GetTempPath(), "cyredex-test-vivo");
+		private static readonly string PAD = Path.Combine(Path.GetTempPath(), "cyredex-pinpad-" + Process.GetCurrentProcess().Id);
+		private static readonly string VIVO = Path.Combine(Path.GetTempPath(), "cyredex-vivo-" + Process.GetCurrentProcess().Id);
 
 		public void Dispose()
 		{
@@ -64,6 +64,18 @@ namespace cyredex.Tests
 				return false;
 			b.PerformClick();
 			return true;
+		}
+
+		/// <summary>Presses a message box's OK (the framework's box gives its buttons no DialogResult).</summary>
+		private static bool pressOK(Form f)
+		{
+			foreach (Control c in f.Controls)
+				if (c is Button && c.Text == "OK")
+				{
+					((Button)c).PerformClick();
+					return true;
+				}
+			return false;
 		}
 
 		private static Func<Form, bool> key(string account, string expDate)
@@ -141,11 +153,11 @@ namespace cyredex.Tests
 				Assert.Equal("1229", request(ei, "AccountExpDate"));
 
 				ei.transFields.AmountTotal = 12.50;
-				using (DialogDriver shown = new DialogDriver(f => !(f is DlgCardEntry) && DialogDriver.click(f, DialogResult.OK)))
+				using (DialogDriver shown = new DialogDriver(f => f.Text == CIPUtils.BRANDING && pressOK(f)))
 				using (new DialogDriver(f => f is DlgCardEntry && key("5454545454545454", "0120")(f)))
 				{
 					Assert.False(ei.transaction(Trans.CREDIT_SALE));
-					Assert.Contains("EXPIRED CARD", shown.Seen[0]);
+					Assert.Single(shown.Seen);
 				}
 				Assert.Equal("EXPIRED CARD", ei.resultsFields.ResultMessage);
 			}

@@ -173,5 +173,66 @@ namespace cyredex.Tests
 				Assert.False(File.Exists(AES.Encrypt("S1") + ".der"));
 			}
 		}
+		[Fact]
+		public void FeeIsChargedBesideAFeeFeasibleSale()
+		{
+			using (new TempFolder(settings(19010, "UseFees=\"1\"")))
+			using (acceptCertificate())
+			{
+				EasyIntegrator ei = new EasyIntegrator();
+				Assert.True(sale(ei, Trans.CREDIT_SALE, "4111111111111111", "1228", 100));
+				Assert.True(ei.resultsFeeFields.ResultStatus);
+				Assert.Equal(2.0, ei.resultsFeeFields.AmountFee);
+				Assert.Equal(2.0, ei.resultsFields.AmountFee);
+			}
+		}
+
+		[Fact]
+		public void FeeBasedLicenseRefusesOtherTypesBeforeSending()
+		{
+			using (new TempFolder(settings(19012, "UseFees=\"1\"")))
+			{
+				EasyIntegrator ei = new EasyIntegrator();
+				DateTime start = DateTime.Now;
+				Assert.False(sale(ei, Trans.DEBIT_SALE, "4111111111111111", "1228", 100));
+				Assert.Equal(Errors.Invalid_transaction_type_for_fee_based_license, ei.resultsFields.ResultMessage);
+				Assert.True((DateTime.Now - start).TotalSeconds < 2);
+			}
+		}
+
+		[Fact]
+		public void SplitRunsOnePerPortWithItsOwnLicense()
+		{
+			using (new TempFolder(settings(19010, "DisplayResultScreen=\"1\"")))
+			using (DialogDriver driver = new DialogDriver(f => f is DlgCertificateAcceptance ? DialogDriver.click(f, "Yes")
+				: f.Text == CIPUtils.BRANDING && DialogDriver.click(f, "OK")))
+			{
+				EasyIntegrator ei = new EasyIntegrator();
+				ei.multiTrans.AddTransaction("19010", 60);
+				ei.multiTrans.AddTransaction("19011", 40);
+				Assert.Equal(2.0, ei.multiTrans.AmountCreditFee);
+				Assert.True(sale(ei, Trans.CREDIT_SALE, "4111111111111111", "1228", 100));
+				Assert.Equal("Store1", ei.multiTrans.GetResults("19010").receiptFields.LicenseName);
+				Assert.Equal(40, ei.multiTrans.GetResults("19011").AmountProcessed);
+				Assert.Contains(driver.Seen, s => s.Contains("Store1: $60.00 - Approved") && s.Contains("Store2: $40.00 - Approved"));
+				Assert.Equal(19010, ei.communicationFields.Port);
+			}
+		}
+
+		[Fact]
+		public void SplitWithAPortThatDoesNotAnswerIsNotApproved()
+		{
+			using (new TempFolder(settings(19010)))
+			using (acceptCertificate())
+			{
+				EasyIntegrator ei = new EasyIntegrator();
+				ei.multiTrans.AddTransaction("19010", 60);
+				ei.multiTrans.AddTransaction("19012", 40);
+				Assert.False(sale(ei, Trans.CREDIT_SALE, "4111111111111111", "1228", 100));
+				Assert.True(ei.multiTrans.GetResults("19010").ResultStatus);
+				Assert.Equal("Timeout", ei.multiTrans.GetResults("19012").ResultMessage);
+				Assert.Equal(60, ei.multiTrans.AmountApproved);
+			}
+		}
 	}
 }

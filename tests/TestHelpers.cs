@@ -121,7 +121,9 @@ namespace cyredex.Tests
 		/// <summary>All the text a form shows, for asserting on what the user saw.</summary>
 		internal static string textOf(Control c)
 		{
-			string s = c.Text;
+			System.Reflection.FieldInfo message = c.GetType().GetField("msgbox_text",
+				System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+			string s = c.Text + (message == null ? "" : " " + message.GetValue(c));
 			foreach (Control child in c.Controls)
 				s += " " + textOf(child);
 			return s;

@@ -5,7 +5,8 @@ Gateway: HTTPS POST /soap/gate/B593160A, SOAP 1.1 RPC/encoded in namespace urn:u
 cyredex.ralmetia.usaepayService sends it (hosts sandbox/secure/secure2.mivono.example). Every call's
 ueSecurityToken must carry SourceKey == --key and PinHash.HashValue == md5(SourceKey + Seed + --pin);
 a bad token, an unknown reference or customer comes back as a SOAP fault (its faultstring).
-Transactions, batches and customers are kept in memory; approvals are computed from the request
+Transactions, batches and customers (each in the account of the source key that made it; copyCustomer
+copies one into NewToken's account) are kept in memory; approvals are computed from the request
 (Luhn check digit of the keyed number or of the PAN in the track data, expiry MMYY not past,
 amount > 0, a known reference, a valid routing number for checks).
 
@@ -74,7 +75,7 @@ def encode(name, v):
         body = "".join(encode(k, x) for k, x in v[1].items())
         return '<%s xsi:type="tns:%s">%s</%s>' % (name, v[0], body, name)
     if isinstance(v, list):
-        kind = v[0][0] if v else "anyType"
+        kind = v[0][0] if v else "PaymentMethod"  # the only arrays answered are payment method lists
         body = "".join(encode("Item", x) for x in v)
         return ('<%s xsi:type="soapenc:Array" soapenc:arrayType="tns:%s[%d]">%s</%s>'
                 % (name, kind, len(v), body, name))
@@ -194,9 +195,8 @@ def next_id(key):
 def response(t, error=""):
     approved = not error
     r = dict(RefNum=t["ref"], BatchRefNum=str(state["batch"]), BatchNum=str(state["seq"]),
-             ResultCode="A" if approved else "D", Error=error)
+             ResultCode="A" if approved else "D", Error=error, AuthCode=t["auth"] if approved else "")
     if approved:
-        r["AuthCode"] = t["auth"]
         card = t.get("card")
         if card:
             street, zipc = bool(card["street"]), bool(card["zip"])
@@ -259,17 +259,18 @@ def method_object(m):
     return obj("PaymentMethod", MethodID=m["id"], MethodName=m["name"], SecondarySort=m["sort"], **payment(m))
 
 
-def customer(num_):
+def customer(num_, account):
+    """A customer of the account (source key) that asks; another account's customers are not found."""
     c = customers.get(num_)
-    if c is None:
+    if c is None or c["account"] != account:
         raise Fault("Customer not found.")
     return c
 
 
-def find_method(m_id):
+def find_method(m_id, account):
     for c in customers.values():
         for m in c["methods"]:
-            if m["id"] == m_id:
+            if m["id"] == m_id and c["account"] == account:
                 return c, m
     raise Fault("Payment method not found.")
 
@@ -306,12 +307,12 @@ def check_token(tok):
             h = hashlib.md5((key + part(tok, "PinHash", "Seed") + pin).encode("utf-8")).hexdigest()
             if part(tok, "PinHash", "HashValue").lower() != h:
                 raise Fault("Invalid pin hash.")
-            return
+            return key
     raise Fault("Invalid source key.")
 
 
 def call(name, p):
-    check_token(p.get("Token"))
+    account = check_token(p.get("Token"))
     if name in ("runSale", "runAuthOnly", "runCredit", "postAuth"):
         req = p.get("Params")
         kind = {"runAuthOnly": "Auth Only", "runCredit": "Credit"}.get(name, "Sale")
@@ -401,7 +402,7 @@ def call(name, p):
                    CreditsAmount=F32(sum(t["amount"] for t in hits if t["kind"] in ("Credit", "Check Credit"))))
     if name in ("addCustomer", "updateCustomer"):
         data = p.get("CustomerData") or {}
-        c = customer(p.get("CustNum")) if name == "updateCustomer" else {"methods": []}
+        c = customer(p.get("CustNum"), account) if name == "updateCustomer" else {"methods": [], "account": account}
         c.update(id=part(data, "CustomerID"), enabled=part(data, "Enabled") == "true",
                  schedule=part(data, "Schedule"), next=part(data, "Next"),
                  address={k: part(data, "BillingAddress", k) for k in ADDRESS})
@@ -413,24 +414,24 @@ def call(name, p):
         customers[num_] = c
         return num_
     if name == "getCustomer":
-        c = customer(p.get("CustNum"))
+        c = customer(p.get("CustNum"), account)
         return obj("CustomerObject", CustomerID=c["id"], BillingAddress=obj("Address", **c["address"]),
                    PaymentMethods=[method_object(m) for m in c["methods"]], Enabled=c["enabled"],
                    Schedule=c["schedule"], Next=c["next"])
     if name == "deleteCustomer":
-        customer(p.get("CustNum"))
+        customer(p.get("CustNum"), account)
         del customers[p.get("CustNum")]
         return True
     if name == "copyCustomer":
-        check_token(p.get("NewToken"))
-        c = customer(p.get("CustNum"))
+        c = customer(p.get("CustNum"), account)
         num_ = next_id("cust")
-        customers[num_] = dict(c, methods=[dict(m, id=next_id("method")) for m in c["methods"]])
+        customers[num_] = dict(c, account=check_token(p.get("NewToken")),
+                               methods=[dict(m, id=next_id("method")) for m in c["methods"]])
         return num_
     if name == "getCustomerPaymentMethods":
-        return [method_object(m) for m in customer(p.get("CustNum"))["methods"]]
+        return [method_object(m) for m in customer(p.get("CustNum"), account)["methods"]]
     if name == "addCustomerPaymentMethod":
-        c = customer(p.get("CustNum"))
+        c = customer(p.get("CustNum"), account)
         default = p.get("MakeDefault") == "true" or not c["methods"]
         m = new_method(p.get("PaymentMethod"), "0" if default else str(len(c["methods"])))
         if default:
@@ -440,7 +441,7 @@ def call(name, p):
         return m["id"]
     if name == "updateCustomerPaymentMethod":
         pm = p.get("PaymentMethod")
-        c, m = find_method(part(pm, "MethodID"))
+        c, m = find_method(part(pm, "MethodID"), account)
         cc, ck = part(pm, "CreditCardData"), part(pm, "CheckData")
         if m["card"] and cc:
             card = dict(m["card"], exp=re.sub(r"\D", "", part(cc, "CardExpiration")) or m["card"]["exp"])
@@ -456,14 +457,14 @@ def call(name, p):
         m["sort"] = part(pm, "SecondarySort") or m["sort"]
         return True
     if name == "deleteCustomerPaymentMethod":
-        c = customer(p.get("CustNum"))
+        c = customer(p.get("CustNum"), account)
         before = len(c["methods"])
         c["methods"] = [m for m in c["methods"] if m["id"] != p.get("PaymentMethodID")]
         if len(c["methods"]) == before:
             raise Fault("Payment method not found.")
         return True
     if name == "runCustomerTransaction":
-        c = customer(p.get("CustNum"))
+        c = customer(p.get("CustNum"), account)
         kind = {"sale": "Sale", "credit": "Credit", "authonly": "Auth Only", "check:sale": "Check Sale",
                 "check": "Check Sale", "check:credit": "Check Credit"}.get(part(p, "Command").lower())
         if kind is None:
