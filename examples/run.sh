@@ -1,7 +1,7 @@
 #!/bin/bash
 # Runs the example against the stand-ins, starting the ones it needs when they are not running
 # (they keep running, so a later run can void or add to an earlier one).
-# Usage: examples/run.sh local|gateway TransType Amount [Account] [ExpMMYY] [UniqueTransRef]
+# Usage: examples/run.sh local|fees|gateway TransType Amount [Account] [ExpMMYY] [UniqueTransRef]
 # The gateway mode needs stubs/setup.sh to have run once (as root).
 set -e
 cd "$(dirname "$0")"
@@ -19,9 +19,9 @@ if [ "$mode" = gateway ]; then
     listening 127.0.0.4 443 || start gateway ../stubs/gateway/gateway.py \
         --key DEMOKEY --pin 1234 --gift-merchant DEMOMERCHANT --gift-password GIFTPASS
 else
-    folder=.
+    [ "$mode" = fees ] && folder=fees || folder=.
     listening 127.0.0.1 9010 || start localserver ../stubs/localserver/localserver.py \
-        --port 9010:Demo --server-id DEMO1 --certificate-out /tmp/cip-localserver.hex
+        --port 9010:Demo --port 9011:Second --server-id DEMO1 --certificate-out /tmp/cip-localserver.hex
     export CIP_SERVER_CERTIFICATE=$(cat /tmp/cip-localserver.hex)
 fi
 cd "$folder"

@@ -218,6 +218,9 @@ namespace cyredex
             object[] args = { action, textToDisplay };
             MarshalToForm ie = null;
             ie = new MarshalToForm(AccessForm);
+            // A read that ends after the form has closed is dropped: Invoke would throw.
+            if (!FrmMy.IsHandleCreated)
+                return;
             // Invoke blocks this thread until AccessForm has finished on the form's thread.
             FrmMy.Invoke(ie, args);
         }

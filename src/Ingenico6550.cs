@@ -1307,6 +1307,9 @@ namespace cyredex
 
             myDelegate = new MarshalToForm(AccessForm);
         
+        // A read that ends after the form has closed is dropped: Invoke would throw.
+        if (!FrmMy.IsHandleCreated)
+          return;
         FrmMy.Invoke(myDelegate, myArray);
             printLog("Loop Action: " + action + ". Text: ", textToDisplay);
         

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Windows.Forms;
@@ -110,10 +111,12 @@ namespace cyredex.Tests
 		private sealed class Serial : IDisposable
 		{
 			private readonly Process process;
+			private readonly string path;
 
-			internal Serial(string script, string arguments)
+			internal Serial(string script, string path, string options)
 			{
-				ProcessStartInfo info = new ProcessStartInfo("python3", "-u " + Path.Combine(StandIn.Root, "stubs/serial", script) + " " + arguments);
+				this.path = path;
+				ProcessStartInfo info = new ProcessStartInfo("python3", "-u " + Path.Combine(StandIn.Root, "stubs/serial", script) + " " + path + " " + options);
 				info.UseShellExecute = false;
 				info.RedirectStandardOutput = true;
 				process = Process.Start(info);
@@ -124,6 +127,7 @@ namespace cyredex.Tests
 			{
 				process.Kill();
 				process.WaitForExit();
+				File.Delete(path);
 			}
 		}
 
@@ -182,7 +186,20 @@ namespace cyredex.Tests
 			Environment.SetEnvironmentVariable("HIDSIM_6550_CARD", "4111111111111111=28121010000000000000");
 			Environment.SetEnvironmentVariable("HIDSIM_6550_PINBLOCK", "0123456789ABCDEF");
 			Environment.SetEnvironmentVariable("HIDSIM_6550_SMID", "FFFF9876543210E00001");
-			Environment.SetEnvironmentVariable("HIDSIM_6550_SIGNATURE", new string('A', 60));
+			Environment.SetEnvironmentVariable("HIDSIM_6550_SIGNATURE", SIGNATURE);
+		}
+
+		/// <summary>Two strokes in the terminal's format: a stroke mark, an absolute point, relative moves.</summary>
+		private static readonly string SIGNATURE = stroke(100, 100, 20, 5, 10) + stroke(100, 300, 30, -10, 6);
+
+		private static string stroke(int x, int y, int dx, int dy, int moves)
+		{
+			string s = "p" + (char)(0x60 | ((x >> 9) & 3) << 2 | ((y >> 9) & 3)) + (char)(0x20 + ((x >> 3) & 0x3F))
+				+ (char)(0x20 + ((y >> 3) & 0x3F)) + (char)(0x20 + (((x & 7) << 3) | (y & 7)));
+			int ux = dx & 0x1FF, uy = dy & 0x1FF;
+			for (int i = 0; i < moves; i++)
+				s += "" + (char)(0x20 + (ux >> 3)) + (char)(0x20 + (uy >> 3)) + (char)(0x20 + (((ux & 7) << 3) | (uy & 7)));
+			return s;
 		}
 
 		private const string TERMINAL = "CardReader=\"Ingenico6550\"><Ingenico6550 Signature=\"true\" DebitEnabled=\"true\" Timeout=\"20\"/>";
@@ -196,9 +213,15 @@ namespace cyredex.Tests
 				EasyIntegrator ei = sale(Trans.CREDIT_SALE, wait);
 				Assert.True(ei.IsApproved(), ei.resultsFields.ResultMessage);
 				Assert.Equal(";4111111111111111=28121010000000000000?", request(ei, "AccountData"));
-				// the strokes with the approval's characters put in, the first at the start
-				Assert.True(ei.resultsFields.Signature.Length >= 72);
+				// the strokes with the approval's 12 characters put in, the first at the start
+				Assert.Equal(SIGNATURE.Length + 12, ei.resultsFields.Signature.Length);
 				Assert.Equal(ei.resultsFields.ApprovalNumberResult[0], ei.resultsFields.Signature[0]);
+				System.Drawing.Rectangle bounds;
+				List<System.Drawing.Point[]> strokes = DlgSignature.getStrokes(ei.resultsFields.Signature, out bounds);
+				Assert.Equal(2, strokes.Count);
+				Assert.Equal(new System.Drawing.Point(300, 150), strokes[0][10]);
+				Assert.Equal(new System.Drawing.Point(280, 240), strokes[1][6]);
+				Assert.True(Utilities.SaveSignatureAsBMP(ei.resultsFields.Signature, "signature.bmp"));
 				Assert.NotNull(ei.terminal);
 			}
 		}
@@ -238,7 +261,7 @@ namespace cyredex.Tests
 		[Fact]
 		public void PinPadDebitSaleSendsThePadsPinBlock()
 		{
-			using (new Serial("pinpad.py", PAD + " --choice debit"))
+			using (new Serial("pinpad.py", PAD, "--choice debit"))
 			using (new TempFolder(settings("", pinPad())))
 			{
 				EasyIntegrator ei = sale(Trans.DEBIT_SALE, key("5454545454545454", "1229"));
@@ -252,7 +275,7 @@ namespace cyredex.Tests
 		[Fact]
 		public void CustomersNoOnThePinPadRunsTheSaleAsCredit()
 		{
-			using (new Serial("pinpad.py", PAD + " --choice credit"))
+			using (new Serial("pinpad.py", PAD, "--choice credit"))
 			using (new TempFolder(settings("", pinPad())))
 			{
 				EasyIntegrator ei = sale(Trans.CREDIT_DEBIT_SALE, key("5454545454545454", "1229"));
@@ -265,7 +288,7 @@ namespace cyredex.Tests
 		[Fact]
 		public void PinPadThatDoesNotAnswerSendsNoDebit()
 		{
-			using (new Serial("pinpad.py", PAD + " --mute"))
+			using (new Serial("pinpad.py", PAD, "--mute"))
 			using (new TempFolder(settings("", pinPad())))
 			{
 				EasyIntegrator ei = sale(Trans.DEBIT_SALE, key("5454545454545454", "1229"));
@@ -285,7 +308,7 @@ namespace cyredex.Tests
 		[Fact]
 		public void ContactlessCardIsReadAndApproved()
 		{
-			using (new Serial("vivo.py", VIVO + " --tap-after 2 --card \"%B4111111111111111^DOE/JOHN^2812101?;4111111111111111=2812101?\""))
+			using (new Serial("vivo.py", VIVO, "--tap-after 2 --card \"%B4111111111111111^DOE/JOHN^2812101?;4111111111111111=2812101?\""))
 			using (new TempFolder(settings("ProcessAfterSwipe=\"1\"", vivo())))
 			{
 				EasyIntegrator ei = sale(Trans.CREDIT_SALE, wait);
@@ -297,7 +320,7 @@ namespace cyredex.Tests
 		[Fact]
 		public void ContactlessBodyFailingItsCheckIsAskedForAgain()
 		{
-			using (new Serial("vivo.py", VIVO + " --tap-after 1 --bad-check-once --card \";4111111111111111=2812101?\""))
+			using (new Serial("vivo.py", VIVO, "--tap-after 1 --bad-check-once --card \";4111111111111111=2812101?\""))
 			using (new TempFolder(settings("ProcessAfterSwipe=\"1\"", vivo())))
 			{
 				File.WriteAllText("CIPEILog.txt", DateTime.Now.ToString("s"));

@@ -10,6 +10,7 @@ namespace Example
 	/// Usage: Example TransType Amount [Account] [ExpMMYY] [UniqueTransRef]
 	/// CIP_SERVER_CERTIFICATE may hold the local server's certificate as hex, as a point of sale
 	/// that keeps it hands it in; without it the integrator asks the user to accept it once.
+	/// CIP_SPLIT may split the payment over server ports, e.g. "9010:60,9011:40".
 	/// </summary>
 	internal static class Program
 	{
@@ -33,6 +34,9 @@ namespace Example
 			if (args.Length > 4)
 				ei.transFields.UniqueTransRef = args[4];
 			ei.transFields.Cashier = "Example";
+			string[] split = (Environment.GetEnvironmentVariable("CIP_SPLIT") ?? "").Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
+			foreach (string part in split)
+				ei.multiTrans.AddTransaction(part.Split(':')[0], double.Parse(part.Split(':')[1], CultureInfo.InvariantCulture));
 
 			bool approved = ei.transaction(args[0]);
 			ResultsFields r = ei.resultsFields;
@@ -46,6 +50,18 @@ namespace Example
 			Console.WriteLine("Balance:      " + r.AmountBalance.ToString("0.00", CultureInfo.InvariantCulture));
 			Console.WriteLine("AVS / CVV:    " + r.AVSResponseText + " / " + r.CVVResponseText);
 			Console.WriteLine("Receipt:      " + r.receiptFields.LicenseName + " - " + r.receiptFields.StoreName);
+			if (ei.resultsFeeFields.AmountFee > 0)
+				Console.WriteLine("Fee:          " + ei.resultsFeeFields.AmountFee.ToString("0.00", CultureInfo.InvariantCulture)
+					+ " " + ei.resultsFeeFields.ResultMessage + " " + ei.resultsFeeFields.UniqueTransID);
+			foreach (string part in split)
+			{
+				string port = part.Split(':')[0];
+				ResultsFields p = ei.multiTrans.GetResults(port);
+				ResultsFields f = ei.multiTrans.GetFeeResults(port);
+				Console.WriteLine("Port " + port + ":    " + p.receiptFields.LicenseName
+					+ " " + (p.ResultStatus ? "APPROVED" : "NOT APPROVED") + " " + p.ResultMessage
+					+ (f == null || f.AmountFee == 0 ? "" : " fee " + f.AmountFee.ToString("0.00", CultureInfo.InvariantCulture)));
+			}
 			return approved ? 0 : 1;
 		}
 	}
