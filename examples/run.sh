@@ -3,6 +3,9 @@
 # (they keep running, so a later run can void or add to an earlier one).
 # Usage: examples/run.sh local|fees|gateway TransType Amount [Account] [ExpMMYY] [UniqueTransRef]
 # The gateway mode needs stubs/setup.sh to have run once (as root).
+# CIP_READER=IDTech|Magtek|Ingenico6550|VivoTech shows the card-entry screen with that simulated
+# reader (HIDSIM_* set what its customer does); CIP_PINPAD=1 adds the simulated PIN pad (its
+# options in CIP_PINPAD_OPTIONS, the contactless card in CIP_VIVO_OPTIONS).
 set -e
 cd "$(dirname "$0")"
 mode=$1; shift
@@ -24,6 +27,23 @@ else
         --port 9010:Demo --port 9011:Second --server-id DEMO1 --certificate-out /tmp/cip-localserver.hex
     export CIP_SERVER_CERTIFICATE=$(cat /tmp/cip-localserver.hex)
 fi
+exe=$PWD/Example/bin/Debug/net48/Example.exe
+if [ -n "$CIP_READER" ]; then
+    if [ -n "$CIP_PINPAD" ] || [ "$CIP_READER" = VivoTech ]; then
+        [ -f /tmp/cip-serial.pids ] && kill $(cat /tmp/cip-serial.pids) 2>/dev/null || true
+        bash ../stubs/serial/start.sh $CIP_PINPAD_OPTIONS -- ${CIP_VIVO_OPTIONS:---card %B4111111111111111^DOE/JOHN^2812101?;4111111111111111=2812101?} >/dev/null
+        export LD_PRELOAD=$PWD/../stubs/serial/ptyshim.so
+    fi
+    [ -n "$CIP_PINPAD" ] && pinpad='<PinPad Port="/tmp/cip-pinpad"/>'
+    export HIDSIM_DEVICES=${HIDSIM_DEVICES:-$CIP_READER}
+    export HIDSIM_SWIPE=${HIDSIM_SWIPE-%B4111111111111111^DOE/JOHN^2812101000000000?;4111111111111111=28121010000000000000?}
+    export HIDSIM_6550_CARD=${HIDSIM_6550_CARD-4111111111111111=28121010000000000000}
+    export HIDSIM_6550_SIGNATURE=${HIDSIM_6550_SIGNATURE-'p`,,D" E" E" E" E" E" E" E" E" E" Ep`,ED#^V#^V#^V#^V#^V#^V'}
+    screen=$(mktemp -d)
+    sed "s|ScreenNumber=\"0\"|ScreenNumber=\"1\"|; s|</CipEI>|<Devices CardReader=\"$CIP_READER\" VivoPort=\"/tmp/cip-vivo\"><Ingenico6550 Signature=\"true\" DebitEnabled=\"true\"/>$pinpad</Devices></CipEI>|" \
+        "$folder/CipEI.xml" > "$screen/CipEI.xml"
+    folder=$screen
+fi
 cd "$folder"
-exe=$(cd "$OLDPWD" && pwd)/Example/bin/Debug/net48/Example.exe
-if [ -n "$DISPLAY" ]; then mono "$exe" "$@"; else xvfb-run -a mono "$exe" "$@"; fi
+if [ -n "$DISPLAY" ]; then mono "$exe" "$@"
+else xvfb-run -a sh -c 'matchbox-window-manager -use_titlebar no & mono "$0" "$@"' "$exe" "$@"; fi

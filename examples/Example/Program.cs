@@ -50,6 +50,8 @@ namespace Example
 			Console.WriteLine("Balance:      " + r.AmountBalance.ToString("0.00", CultureInfo.InvariantCulture));
 			Console.WriteLine("AVS / CVV:    " + r.AVSResponseText + " / " + r.CVVResponseText);
 			Console.WriteLine("Receipt:      " + r.receiptFields.LicenseName + " - " + r.receiptFields.StoreName);
+			if (!string.IsNullOrEmpty(r.Signature))
+				Console.WriteLine("Signature:    " + (Utilities.SaveSignatureAsBMP(r.Signature, "signature.bmp") ? "signature.bmp" : r.Signature));
 			if (ei.resultsFeeFields.AmountFee > 0)
 				Console.WriteLine("Fee:          " + ei.resultsFeeFields.AmountFee.ToString("0.00", CultureInfo.InvariantCulture)
 					+ " " + ei.resultsFeeFields.ResultMessage + " " + ei.resultsFeeFields.UniqueTransID);
