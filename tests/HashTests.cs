@@ -26,6 +26,13 @@ namespace cyredex.Tests
 			}
 		}
 
+		/// <summary>Leaves the dialog to the reader, or cancels it when no swipe came in 20 seconds.</summary>
+		private static Func<Form, bool> readerOnly()
+		{
+			DateTime end = DateTime.Now.AddSeconds(20);
+			return f => DateTime.Now > end && f is DlgHash && DialogDriver.click(f, "Cancel");
+		}
+
 		[Fact]
 		public void KeyedAndSwipedCardGiveTheSameHash()
 		{
@@ -37,8 +44,8 @@ namespace cyredex.Tests
 				return DialogDriver.click(f, "OK");
 			});
 			Assert.Equal(40, keyed.Length);
-			Assert.Equal(keyed, hash(SWIPE, f => false));
-			Assert.NotEqual(keyed, hash("%B5500000000000004^DOE/JOHN^2812101?;5500000000000004=2812101?", f => false));
+			Assert.Equal(keyed, hash(SWIPE, readerOnly()));
+			Assert.NotEqual(keyed, hash("%B5500000000000004^DOE/JOHN^2812101?;5500000000000004=2812101?", readerOnly()));
 		}
 
 		[Fact]
