@@ -67,18 +67,6 @@ namespace cyredex.Tests
 			return true;
 		}
 
-		/// <summary>Presses a message box's OK (the framework's box gives its buttons no DialogResult).</summary>
-		private static bool pressOK(Form f)
-		{
-			foreach (Control c in f.Controls)
-				if (c is Button && c.Text == "OK")
-				{
-					((Button)c).PerformClick();
-					return true;
-				}
-			return false;
-		}
-
 		private static Func<Form, bool> key(string account, string expDate)
 		{
 			return f =>
@@ -107,30 +95,6 @@ namespace cyredex.Tests
 			return ei.docRequest.DocumentElement.GetAttribute("Command");
 		}
 
-		/// <summary>A serial stand-in (stubs/serial) on a pseudo-terminal; it prints the link once it is there.</summary>
-		private sealed class Serial : IDisposable
-		{
-			private readonly Process process;
-			private readonly string path;
-
-			internal Serial(string script, string path, string options)
-			{
-				this.path = path;
-				ProcessStartInfo info = new ProcessStartInfo("python3", "-u " + Path.Combine(StandIn.Root, "stubs/serial", script) + " " + path + " " + options);
-				info.UseShellExecute = false;
-				info.RedirectStandardOutput = true;
-				process = Process.Start(info);
-				process.StandardOutput.ReadLine();
-			}
-
-			public void Dispose()
-			{
-				process.Kill();
-				process.WaitForExit();
-				File.Delete(path);
-			}
-		}
-
 		[Fact]
 		public void SwipeOnTheReaderIsApproved()
 		{
@@ -157,7 +121,7 @@ namespace cyredex.Tests
 				Assert.Equal("1229", request(ei, "AccountExpDate"));
 
 				ei.transFields.AmountTotal = 12.50;
-				using (DialogDriver shown = new DialogDriver(f => f.Text == CIPUtils.BRANDING && pressOK(f)))
+				using (DialogDriver shown = new DialogDriver(f => f.Text == CIPUtils.BRANDING && DialogDriver.click(f, "OK")))
 				using (new DialogDriver(f => f is DlgCardEntry && key("5454545454545454", "0120")(f)))
 				{
 					Assert.False(ei.transaction(Trans.CREDIT_SALE));
@@ -261,7 +225,7 @@ namespace cyredex.Tests
 		[Fact]
 		public void PinPadDebitSaleSendsThePadsPinBlock()
 		{
-			using (new Serial("pinpad.py", PAD, "--choice debit"))
+			using (new StandIn("stubs/serial/pinpad.py", PAD + " --choice debit", " -> "))
 			using (new TempFolder(settings("", pinPad())))
 			{
 				EasyIntegrator ei = sale(Trans.DEBIT_SALE, key("5454545454545454", "1229"));
@@ -275,7 +239,7 @@ namespace cyredex.Tests
 		[Fact]
 		public void CustomersNoOnThePinPadRunsTheSaleAsCredit()
 		{
-			using (new Serial("pinpad.py", PAD, "--choice credit"))
+			using (new StandIn("stubs/serial/pinpad.py", PAD + " --choice credit", " -> "))
 			using (new TempFolder(settings("", pinPad())))
 			{
 				EasyIntegrator ei = sale(Trans.CREDIT_DEBIT_SALE, key("5454545454545454", "1229"));
@@ -288,7 +252,7 @@ namespace cyredex.Tests
 		[Fact]
 		public void PinPadThatDoesNotAnswerSendsNoDebit()
 		{
-			using (new Serial("pinpad.py", PAD, "--mute"))
+			using (new StandIn("stubs/serial/pinpad.py", PAD + " --mute", " -> "))
 			using (new TempFolder(settings("", pinPad())))
 			{
 				EasyIntegrator ei = sale(Trans.DEBIT_SALE, key("5454545454545454", "1229"));
@@ -308,7 +272,7 @@ namespace cyredex.Tests
 		[Fact]
 		public void ContactlessCardIsReadAndApproved()
 		{
-			using (new Serial("vivo.py", VIVO, "--tap-after 2 --card \"%B4111111111111111^DOE/JOHN^2812101?;4111111111111111=2812101?\""))
+			using (new StandIn("stubs/serial/vivo.py", VIVO + " --tap-after 2 --card \"%B4111111111111111^DOE/JOHN^2812101?;4111111111111111=2812101?\"", " -> "))
 			using (new TempFolder(settings("ProcessAfterSwipe=\"1\"", vivo())))
 			{
 				EasyIntegrator ei = sale(Trans.CREDIT_SALE, wait);
@@ -320,7 +284,7 @@ namespace cyredex.Tests
 		[Fact]
 		public void ContactlessBodyFailingItsCheckIsAskedForAgain()
 		{
-			using (new Serial("vivo.py", VIVO, "--tap-after 1 --bad-check-once --card \";4111111111111111=2812101?\""))
+			using (new StandIn("stubs/serial/vivo.py", VIVO + " --tap-after 1 --bad-check-once --card \";4111111111111111=2812101?\"", " -> "))
 			using (new TempFolder(settings("ProcessAfterSwipe=\"1\"", vivo())))
 			{
 				File.WriteAllText("CIPEILog.txt", DateTime.Now.ToString("s"));

@@ -35,20 +35,23 @@ namespace cyredex.Tests
 	using System.Threading;
 	using System.Windows.Forms;
 
-	/// <summary>A stand-in from stubs/ run as a process for one test; it prints "ready" once it listens.</summary>
+	/// <summary>
+	/// A stand-in from stubs/ run as a process for one test; it prints "ready" (the serial devices:
+	/// their link, "PATH -> /dev/pts/N") once it listens.
+	/// </summary>
 	internal sealed class StandIn : IDisposable
 	{
 		internal static readonly string Root = findRoot();
 		private readonly Process process;
 
-		internal StandIn(string script, string arguments)
+		internal StandIn(string script, string arguments, string ready = "ready")
 		{
 			ProcessStartInfo info = new ProcessStartInfo("python3", "-u " + System.IO.Path.Combine(Root, script) + " " + arguments);
 			info.UseShellExecute = false;
 			info.RedirectStandardOutput = true;
 			process = Process.Start(info);
 			string line;
-			while ((line = process.StandardOutput.ReadLine()) != null && !line.Contains("ready"))
+			while ((line = process.StandardOutput.ReadLine()) != null && !line.Contains(ready))
 			{
 			}
 			if (line == null)
@@ -176,10 +179,11 @@ namespace cyredex.Tests
 			return list;
 		}
 
+		/// <summary>Stops the driver; a form whose thread no longer runs its messages is left behind.</summary>
 		public void Dispose()
 		{
 			stop = true;
-			thread.Join();
+			thread.Join(2000);
 		}
 	}
 }
