@@ -82,9 +82,10 @@ namespace cyredex {
 					easyIntegrator.transFields.PinpadBlock = card.pinBlock;
 					easyIntegrator.transFields.SMID = card.smid;
 					easyIntegrator.transFields.TransType = Trans.DEBIT_SALE;
-				}
+				} else if(easyIntegrator.transFields.TransType == Trans.CREDIT_DEBIT_SALE)
+					easyIntegrator.transFields.TransType = Trans.CREDIT_SALE;
 			}catch(Exception ex) {
-				// no account data: the transaction fails and the terminal shows the refusal
+				// an unreadable card sets no account: the server refuses it and the terminal shows that
 				EasyIntegrator.log.log(ex.Message);
 			}
 			swiped = terminalCard = true;

@@ -114,7 +114,8 @@ namespace cyredex
 
 		/// <summary>
 		/// Runs any type named in Trans: on the card-entry screen when one is configured and the
-		/// type needs an account, split over ports when multiTrans holds transactions, else at once.
+		/// type uses it (Trans.useSecureScreen, never CloseBatch), split over ports when multiTrans
+		/// holds transactions, else at once.
 		/// </summary>
 		public bool transaction(String transType)
 		{
@@ -138,7 +139,7 @@ namespace cyredex
 					resultsFields.ResultStatus = customer.getBatchStatus(this);
 				else if (configFields.inCustomerMode() && !CIPUtils.isBlankOrZero(customer.CustomerRef))
 					customer.runCustomerTransaction(transType, this);
-				else if (configFields.ScreenNumber > 0 && Trans.needsAccount(transType))
+				else if (configFields.ScreenNumber > 0 && Trans.useSecureScreen(transType) && !transType.Equals(Trans.CLOSE_BATCH))
 				{
 					using (DlgCardEntry screen = new DlgCardEntry(this))
 						screen.ShowDialog();
@@ -163,16 +164,9 @@ namespace cyredex
 			return resultsFields.ResultStatus;
 		}
 
-		/// <summary>
-		/// Checks transFields as the code implies before anything is sent. A sale, return or auth
-		/// on an earlier reference (Trans.isTransWithPassphrase) needs no account.
-		/// </summary>
+		/// <summary>Trims and cuts transFields' strings before anything is sent; the server judges the rest.</summary>
 		private void validate()
 		{
-			if (Trans.needsAccount(transFields.TransType) && !Trans.isTransWithPassphrase(transFields) && CIPUtils.isBlank(transFields.AccountData))
-				throw new Exception("No account data.");
-			if (transFields.AmountTotal < 0)
-				throw new Exception(Errors.Invalid_amount);
 			transFields.validateStrings();
 		}
 

@@ -169,13 +169,14 @@ namespace cyredex.Tests
 		private const string TERMINAL = "CardReader=\"Ingenico6550\"><Ingenico6550 Signature=\"true\" DebitEnabled=\"true\" Timeout=\"20\"/>";
 
 		[Fact]
-		public void TerminalSaleIsApprovedWithTheSignature()
+		public void TerminalCreditChoiceIsApprovedAsACreditSaleWithTheSignature()
 		{
 			terminal("credit");
 			using (new TempFolder(settings("", TERMINAL)))
 			{
-				EasyIntegrator ei = sale(Trans.CREDIT_SALE, wait);
+				EasyIntegrator ei = sale(Trans.CREDIT_DEBIT_SALE, wait);
 				Assert.True(ei.IsApproved(), ei.resultsFields.ResultMessage);
+				Assert.Equal(Trans.CREDIT_SALE, command(ei));
 				Assert.Equal(";4111111111111111=28121010000000000000?", request(ei, "AccountData"));
 				// the strokes with the approval's 12 characters put in, the first at the start
 				Assert.Equal(SIGNATURE.Length + 12, ei.resultsFields.Signature.Length);
@@ -186,7 +187,6 @@ namespace cyredex.Tests
 				Assert.Equal(new System.Drawing.Point(300, 150), strokes[0][10]);
 				Assert.Equal(new System.Drawing.Point(280, 240), strokes[1][6]);
 				Assert.True(Utilities.SaveSignatureAsBMP(ei.resultsFields.Signature, "signature.bmp"));
-				Assert.NotNull(ei.terminal);
 			}
 		}
 

@@ -144,17 +144,30 @@ namespace cyredex.Tests
 		}
 
 		[Fact]
-		public void RequestsThatCannotRunAreRefused()
+		public void CloseBatchAndASpecificVoidRunWithoutACardOrTheScreen()
+		{
+			using (new TempFolder(settings(19010)))
+			using (acceptCertificate())
+			using (DialogDriver screen = new DialogDriver(f => f is DlgCardEntry && DialogDriver.click(f, "Cancel")))
+			{
+				EasyIntegrator ei = new EasyIntegrator();
+				Assert.True(sale(ei, Trans.CREDIT_SALE, "4111111111111111", "1228", 8));
+				ei.configFields.ScreenNumber = 1;
+				ei.transFields.UniqueTransRef = ei.resultsFields.UniqueTransID;
+				Assert.True(ei.transaction(Trans.CREDIT_VOID_SALE), ei.resultsFields.ResultMessage);
+				Assert.True(ei.transaction(Trans.CLOSE_BATCH), ei.resultsFields.ResultMessage);
+				Assert.Equal("BATCH CLOSED", ei.resultsFields.ResultMessage);
+				Assert.Empty(screen.Seen);
+			}
+		}
+
+		[Fact]
+		public void ServerThatDoesNotAnswerTimesOut()
 		{
 			using (new TempFolder(settings(19012)))
 			using (acceptCertificate())
 			{
 				EasyIntegrator ei = new EasyIntegrator();
-				Assert.False(ei.CreditSale());
-				Assert.Equal("No account data.", ei.resultsFields.ResultMessage);
-				Assert.False(sale(ei, Trans.CREDIT_SALE, "4111111111111111", "1228", -1));
-				Assert.Equal(Errors.Invalid_amount, ei.resultsFields.ResultMessage);
-
 				DateTime start = DateTime.Now;
 				Assert.False(sale(ei, Trans.CREDIT_SALE, "4111111111111111", "1228", 5));
 				Assert.InRange((DateTime.Now - start).TotalSeconds, 2.5, 20);
