@@ -4,8 +4,9 @@ using System.Windows.Forms;
 namespace cyredex {
 	/// <summary>
 	/// The card-entry screen that EasyIntegrator.transaction shows when ScreenNumber is above 0:
-	/// the card comes from the reader named in Devices or is keyed, the PIN pad is asked for a
-	/// debit, and the transaction is processed; the result stays in easyIntegrator.resultsFields.
+	/// the card comes from the reader named in Devices or is keyed (a check with its routing number
+	/// and the rest), the PIN pad is asked for a debit, and the transaction is processed; the
+	/// result stays in easyIntegrator.resultsFields.
 	/// </summary>
 	internal partial class DlgCardEntry : Form {
 		private static readonly String CANCELED = "Transaction canceled by user.";
@@ -30,6 +31,11 @@ namespace cyredex {
 			Text = Trans.getTransCaption(type) + easyIntegrator.communicationFields.mode(Trans.isGift(type));
 			lblAmount.Text = "$" + CIPUtils.formatAsAmount(easyIntegrator.transFields.AmountTotal);
 			Swipe.setSentinels(easyIntegrator.devices);
+			if(Trans.isACH(type)) {
+				pnlCheck.Visible = true;
+				lblProgress.Top += pnlCheck.Height;
+				ClientSize = new System.Drawing.Size(ClientSize.Width, ClientSize.Height + pnlCheck.Height);
+			}
 		}
 
 		/// <summary>
@@ -116,7 +122,7 @@ namespace cyredex {
 
 		/// <summary>
 		/// Stops the readers and runs the transaction on a worker thread, so the PIN pad's and the
-		/// terminal's cancel buttons stay usable; keyed data goes into transFields first.
+		/// terminal's cancel buttons stay usable; keyed data, a check's too, goes into transFields first.
 		/// </summary>
 		private void process() {
 			if(!btnProcess.Enabled)
@@ -130,6 +136,15 @@ namespace cyredex {
 			}
 			t.CVVNumber = edtCVV.Text;
 			t.BillingName = edtName.Text;
+			if(Trans.isACH(t.TransType)) {
+				t.Routing = edtRouting.Text;
+				t.CheckNumber = edtCheckNumber.Text;
+				t.ACHType = cbACHType.Text;
+				t.ACHFormat = edtACHFormat.Text;
+				t.DriversLicense = edtDriversLicense.Text;
+				t.DriversLicenseState = edtDriversLicenseState.Text;
+				t.Phone = edtPhone.Text;
+			}
 			new Thread(run) { IsBackground = true }.Start();
 		}
 

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
+using System.Xml;
 using Xunit;
 
 namespace cyredex.Tests
@@ -131,22 +132,39 @@ namespace cyredex.Tests
 			});
 		}
 
-		[Fact]
-		public void AchSaleAndReturnRunOnRoutingAndAccount()
+		/// <summary>Keys a check on the card-entry screen as a user would and processes it.</summary>
+		private static Func<Form, bool> keyCheck(string routing)
 		{
-			job(ei =>
+			return f =>
 			{
+				if (!(f is DlgCardEntry) || !DialogDriver.find(f, "btnProcess").Enabled)
+					return false;
+				DialogDriver.find(f, "edtAccount").Text = "123456789";
+				DialogDriver.find(f, "edtName").Text = "JOHN DOE";
+				DialogDriver.find(f, "edtRouting").Text = routing;
+				DialogDriver.find(f, "edtCheckNumber").Text = "1001";
+				DialogDriver.find(f, "cbACHType").Text = "Savings";
+				return DialogDriver.click(f, "Process");
+			};
+		}
+
+		[Fact]
+		public void ChecksKeyedOnTheScreenRunOnRoutingAndAccount()
+		{
+			using (new TempFolder(settings().Replace("ScreenNumber=\"0\"", "ScreenNumber=\"1\"")))
+			{
+				EasyIntegrator ei = new EasyIntegrator();
 				foreach (string type in new[] { Trans.ACH_SALE, Trans.ACH_RETURN })
 				{
-					ei.transFields.Routing = "021000021";
-					ei.transFields.BillingName = "JOHN DOE";
-					Assert.True(run(ei, type, 40, "123456789"));
+					ei.transFields.AmountTotal = 40;
+					Assert.Single(answering(keyCheck("021000021"), () => Assert.True(ei.transaction(type), ei.resultsFields.ResultMessage)));
 					Assert.Equal("***6789 CK", ei.resultsFields.MaskedAccount + " " + ei.resultsFields.AccountCardType);
+					XmlElement request = CIPUtils.getElement(ei.docRequest.DocumentElement, "Params");
+					Assert.Equal("1001 Savings", CIPUtils.getField(request, Fields.CHECK_NUMBER) + " " + CIPUtils.getField(request, Fields.ACH_TYPE));
 				}
-				ei.transFields.Routing = "021000022";
-				Assert.False(run(ei, Trans.ACH_SALE, 40, "123456789"));
+				Assert.Single(answering(keyCheck("021000022"), () => Assert.False(ei.transaction(Trans.ACH_SALE))));
 				Assert.Equal("NInvalid routing number.", ei.resultsFields.ResultMessage);
-			});
+			}
 		}
 
 		[Fact]
