@@ -795,8 +795,8 @@ namespace cyredex
         }
 
         /// <summary>
-        /// Records the current batch totals, then closes the batch. Any exception is swallowed and
-        /// reported as success (true).
+        /// Records the current batch totals, then closes the batch. A failure is reported as false,
+        /// its message in ResultMessage.
         /// </summary>
         internal bool getBatchStatus(EasyIntegrator ei)
         {
@@ -809,10 +809,11 @@ namespace cyredex
                 ei.closeBatchFields.CreditResultMessage = "Batch Number: " + ei.resultsFields.BatchNumber;
                 return client.closeBatch(token, "0");
             }
-            catch (System.Exception)
+            catch (System.Exception e)
             {
+                ei.resultsFields.ResultMessage = e.Message;
             }
-            return true;
+            return false;
         }
 
         /// <summary>
@@ -1468,6 +1469,7 @@ namespace cyredex
             try
             {
                 PaymentMethod payment = getPaymentMethod(customerObject.PaymentMethods, paymentID);
+                paymentName = payment.MethodName;
                 if (payment.CreditCardData != null &&
                     !CIPUtils.isBlank(payment.CreditCardData.CardNumber))
                 {

@@ -45,11 +45,12 @@ namespace cyredex {
 				p.CheckData.AccountType = cbAccountType.Text;
 				methodID = customer.addCustomerPaymentMethod(p, false, false);
 				payment = p;
+				// Only a stored account closes the dialog; after a mistake it stays open until the
+				// user corrects it or cancels.
+				DialogResult = DialogResult.OK;
 				customer.getCustomerObject(customer.CustomerRef);
 			}catch(Exception ex) {
 				CIPUtils.showException(ex);
-				// Keeps the dialog open until the account is stored or the user cancels.
-				if(payment == null) DialogResult = DialogResult.None;
 			}
 		}
 

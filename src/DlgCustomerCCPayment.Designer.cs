@@ -69,7 +69,6 @@ namespace cyredex {
             // btnSave
             // 
             btnSave.Anchor = System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right;
-            btnSave.DialogResult = System.Windows.Forms.DialogResult.OK;
             btnSave.Location = new System.Drawing.Point(139, 172);
             btnSave.Name = "btnSave";
             btnSave.Size = new System.Drawing.Size(87, 23);

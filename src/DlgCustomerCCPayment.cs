@@ -51,11 +51,12 @@ namespace cyredex {
 				p.CreditCardData.CardCode = edtCVV.Text.Trim();
 				methodID = customer.addCustomerPaymentMethod(p, false, true);
 				payment = p;
+				// Only a stored card closes the dialog; after a mistake it stays open until the
+				// user corrects it or cancels.
+				DialogResult = DialogResult.OK;
 				customer.getCustomerObject(customer.CustomerRef);
 			}catch(Exception ex) {
 				CIPUtils.showException(ex);
-				// Keeps the dialog open until a card is stored or the user cancels.
-				if(payment == null) DialogResult = DialogResult.None;
 			}
 		}
 

@@ -32,10 +32,10 @@ namespace cyredex {
 			string expDate = edtExpDate.Text.Trim();
 			if(validDate(expDate)) {
 				payment.CreditCardData.CardExpiration = expDate;
+				DialogResult = DialogResult.OK;
 			} else {
+				// The dialog stays open for a corrected date.
 				CIPUtils.showException(Errors.Invalid_date);
-				// Keeps the dialog open for a corrected date.
-				DialogResult = DialogResult.None;
 			}
 		}
 

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Windows.Forms;
 using cyredex.ralmetia;
 using Xunit;
@@ -18,6 +19,7 @@ namespace cyredex.Tests
 				DialogDriver.find(f, "edtAccount").Text = "4111111111111111";
 				DialogDriver.find(f, "edtExpDate").Text = "1228";
 				DialogDriver.find(f, "edtCVV").Text = "123";
+				DialogDriver.find(f, "edtName").Text = "Jane card";
 			}
 			else if (f is DlgCustomerACHPayment)
 			{
@@ -102,8 +104,21 @@ namespace cyredex.Tests
 				string today = DateTime.Today.ToString("yyyy-MM-dd");
 				Assert.Contains("Auth Only,Approved,XXXXXXXXXXXX1111,0.05,", ei.Report("Transactions", "csv", today, today));
 
-				GatewayTests.answering(f => f is DlgCustomerPaymentExpDate && set(f, "edtExpDate", "0130") && DialogDriver.click(f, "Save"),
-					() => Assert.True(c.UpdateExpirationDate(custRef, card)));
+				// A mistake keeps the dialog open: the message, then the corrected date is saved.
+				int tries = 0;
+				bool busy = false;
+				List<string> seen = GatewayTests.answering(f =>
+				{
+					if (f.Text == CIPUtils.BRANDING)
+						return DialogDriver.click(f, "OK");
+					if (!(f is DlgCustomerPaymentExpDate) || busy || tries == 2)
+						return false;
+					set(f, "edtExpDate", tries++ == 0 ? "1330" : "0130");
+					busy = true;
+					f.BeginInvoke((MethodInvoker)delegate { DialogDriver.click(f, "Save"); busy = false; });
+					return true;
+				}, () => Assert.True(c.UpdateExpirationDate(custRef, card)));
+				Assert.Contains(seen, text => text.Contains(Errors.Invalid_date));
 				Assert.Equal("0130", methods(c, custRef)[0].CreditCardData.CardExpiration);
 			});
 		}
@@ -161,6 +176,7 @@ namespace cyredex.Tests
 				ei.transFields.AmountTotal = 25;
 				Assert.True(ei.CreditSale());
 				Assert.Equal("***1111 VI", ei.resultsFields.MaskedAccount + " " + ei.resultsFields.AccountCardType);
+				Assert.Equal("Jane card", ei.resultsFields.BillingName);
 
 				c.PaymentID = "";
 				Assert.Single(GatewayTests.answering(f =>

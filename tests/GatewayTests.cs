@@ -177,6 +177,8 @@ namespace cyredex.Tests
 				Assert.Equal("Invalid pin hash.", ei.resultsFields.ResultMessage);
 				Assert.False(run(ei, Trans.CREDIT_SALE, 5, "4111111111111111"));
 				Assert.Equal("Invalid pin hash.", ei.resultsFields.ResultMessage);
+				Assert.False(ei.transaction(Trans.CLOSE_BATCH));
+				Assert.Equal("Invalid pin hash.", ei.resultsFields.ResultMessage);
 			}, settings(true, "9999"));
 		}
 
