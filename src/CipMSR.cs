@@ -221,8 +221,9 @@ namespace cyredex
             // A read that ends after the form has closed is dropped: Invoke would throw.
             if (!FrmMy.IsHandleCreated)
                 return;
-            // Invoke blocks this thread until AccessForm has finished on the form's thread.
-            FrmMy.Invoke(ie, args);
+            // Queued without waiting: a form that has closed but is not disposed runs no messages,
+            // so a read that ends then is dropped instead of blocking this thread.
+            FrmMy.BeginInvoke(ie, args);
         }
 
         private void ReadAndWriteToDevice()

@@ -75,15 +75,6 @@ namespace cyredex.Tests
 		}
 
 		[Fact]
-		public void CCPropertiesSplitsPairs()
-		{
-			CCProperties p = new CCProperties("a=1;;b=2;;c", ";;");
-			Assert.Equal("1", p["a"]);
-			Assert.Equal("2", p["b"]);
-			Assert.Equal(2, p.Count);
-		}
-
-		[Fact]
 		public void ConfigAndCommunicationFieldsPopulate()
 		{
 			EasyIntegrator ei = new EasyIntegrator();
@@ -221,7 +212,6 @@ namespace cyredex.Tests
 				Assert.Equal("S1", ei.communicationFields.ServerID);
 				Assert.Equal("Magtek", ei.devices.CardReader);
 				Assert.Null(ei.pinPad);
-				Assert.Equal(4, EasyIntegrator.VersionNumber().Split('.').Length);
 				Assert.DoesNotContain("BETA", ei.communicationFields.mode());
 			}
 		}

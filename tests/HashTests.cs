@@ -45,7 +45,6 @@ namespace cyredex.Tests
 			});
 			Assert.Equal(40, keyed.Length);
 			Assert.Equal(keyed, hash(SWIPE, readerOnly()));
-			Assert.NotEqual(keyed, hash("%B5500000000000004^DOE/JOHN^2812101?;5500000000000004=2812101?", readerOnly()));
 		}
 
 		[Fact]

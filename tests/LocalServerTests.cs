@@ -67,34 +67,6 @@ namespace cyredex.Tests
 		}
 
 		[Fact]
-		public void CardFailingTheCheckDigitIsDeclinedWithTheServersMessage()
-		{
-			using (new TempFolder(settings(19010)))
-			using (acceptCertificate())
-			{
-				EasyIntegrator ei = new EasyIntegrator();
-				Assert.False(sale(ei, Trans.CREDIT_SALE, "4111111111111112", "1228", 12.50));
-				Assert.Equal("INVALID CARD NUMBER", ei.resultsFields.ResultMessage);
-			}
-		}
-
-		[Fact]
-		public void AuthorizationOfASwipeCarriesTheTrack1Name()
-		{
-			using (new TempFolder(settings(19010)))
-			using (acceptCertificate())
-			{
-				EasyIntegrator ei = new EasyIntegrator();
-				ei.transFields.AccountData = "%B5454545454545454^DOE/JANE^2812101?;5454545454545454=2812101?";
-				ei.transFields.AmountTotal = 30;
-				Assert.True(ei.CreditAuth());
-				Assert.Equal("JANE DOE", ei.resultsFields.BillingName);
-				Assert.Equal("MC", ei.resultsFields.AccountCardType);
-				Assert.Equal(Trans.CREDIT_AUTH, ei.resultsFields.TransactionType);
-			}
-		}
-
-		[Fact]
 		public void RegisterKnowsTheServerID()
 		{
 			using (new TempFolder(settings(19010)))

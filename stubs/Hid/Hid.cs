@@ -62,7 +62,7 @@ namespace cyredex
         {
             var device = HidSim.deviceOf(readHandle);
             if (device != null)
-                device.clear(true);
+                device.clear(readHandle.DangerousGetHandle(), true);
             return device != null;
         }
 
@@ -80,7 +80,7 @@ namespace cyredex
             public void Read(SafeFileHandle hidHandle, SafeFileHandle readHandle, SafeFileHandle writeHandle, ref bool myDeviceDetected, ref byte[] inputReportBuffer, ref bool success)
             {
                 var device = HidSim.deviceOf(readHandle);
-                success = device != null && device.read(inputReportBuffer);
+                success = device != null && device.read(readHandle.DangerousGetHandle(), inputReportBuffer);
                 if (!success)
                     myDeviceDetected = false;
             }

@@ -17,13 +17,14 @@ namespace cyredex
 {
     /// <summary>
     /// A device's ids and report lengths, and the input reports it has sent, each readable from
-    /// the time it is due.
+    /// the time it is due. As with a HID, each read handle gets its own copy of every report sent
+    /// after it was opened, so a read left pending on another handle cannot take it.
     /// </summary>
     internal class SimulatedDevice
     {
         internal short vendorID, productID;
         internal Hid.HIDP_CAPS capabilities;
-        private readonly List<KeyValuePair<DateTime, byte[]>> reports = new List<KeyValuePair<DateTime, byte[]>>();
+        private readonly Dictionary<IntPtr, List<KeyValuePair<DateTime, byte[]>>> reports = new Dictionary<IntPtr, List<KeyValuePair<DateTime, byte[]>>>();
 
         internal SimulatedDevice(short vendorID, short productID, short inputLength, short outputLength)
         {
@@ -31,6 +32,12 @@ namespace cyredex
             this.productID = productID;
             capabilities.InputReportByteLength = inputLength;
             capabilities.OutputReportByteLength = outputLength;
+        }
+
+        internal void addReader(IntPtr handle)
+        {
+            lock (reports)
+                reports[handle] = new List<KeyValuePair<DateTime, byte[]>>();
         }
 
         internal virtual void opened()
@@ -45,34 +52,41 @@ namespace cyredex
         {
             lock (reports)
             {
-                reports.Add(new KeyValuePair<DateTime, byte[]>(DateTime.UtcNow.AddMilliseconds(delayMs), report));
+                foreach (var queue in reports.Values)
+                    queue.Add(new KeyValuePair<DateTime, byte[]>(DateTime.UtcNow.AddMilliseconds(delayMs), report));
                 Monitor.PulseAll(reports);
             }
         }
 
-        internal void clear(bool dueOnly)
+        /// <summary>Drops what waits for one read handle, or for all of them when handle is Zero.</summary>
+        internal void clear(IntPtr handle, bool dueOnly)
         {
             lock (reports)
-                reports.RemoveAll(r => !dueOnly || r.Key <= DateTime.UtcNow);
+                foreach (var queue in reports)
+                    if (handle == IntPtr.Zero || queue.Key == handle)
+                        queue.Value.RemoveAll(r => !dueOnly || r.Key <= DateTime.UtcNow);
         }
 
-        internal bool read(byte[] buffer)
+        internal bool read(IntPtr handle, byte[] buffer)
         {
             var end = DateTime.UtcNow.AddSeconds(3);
             lock (reports)
                 while (true)
                 {
+                    List<KeyValuePair<DateTime, byte[]>> queue;
+                    if (!reports.TryGetValue(handle, out queue))
+                        return false;
                     var now = DateTime.UtcNow;
-                    int i = reports.FindIndex(r => r.Key <= now);
+                    int i = queue.FindIndex(r => r.Key <= now);
                     if (i >= 0)
                     {
-                        Array.Copy(reports[i].Value, buffer, Math.Min(buffer.Length, reports[i].Value.Length));
-                        reports.RemoveAt(i);
+                        Array.Copy(queue[i].Value, buffer, Math.Min(buffer.Length, queue[i].Value.Length));
+                        queue.RemoveAt(i);
                         return true;
                     }
                     if (now >= end)
                         return false;
-                    var next = reports.Count > 0 ? reports.Min(r => r.Key) : end;
+                    var next = queue.Count > 0 ? queue.Min(r => r.Key) : end;
                     Monitor.Wait(reports, (next < end ? next : end) - now);
                 }
         }
@@ -132,7 +146,10 @@ namespace cyredex
                 handles[handle] = device;
             }
             if (forReading)
+            {
+                device.addReader(handle);
                 device.opened();
+            }
             return new SafeFileHandle(handle, false);
         }
 

@@ -103,7 +103,7 @@ namespace cyredex
             if (command == "10")
             {
                 // A hard reset drops what was pending and leaves the terminal offline.
-                clear(false);
+                clear(IntPtr.Zero, false);
                 online = false;
                 signature = "";
             }
