@@ -44,11 +44,11 @@ namespace cyredex
 				
 				foreach(String pair in pairs)
 				{
-					// Only entries with exactly one '=' are kept; a repeated key makes
-					// Hashtable.Add throw.
+					// Only entries with exactly one '=' are kept; a repeated key keeps its
+					// last value.
 					String[] keypair = pair.Split("=".ToCharArray());
 					if(keypair.Length == 2)
-						this.Add(keypair[0], keypair[1]);
+						this[keypair[0]] = keypair[1];
 				}
 		}
 	}

@@ -680,7 +680,7 @@ namespace cyredex
                     customerObject.BillingAddress = address;
                     customerObject.Next = DateTime.Now.ToString("yyyy-MM-dd");
                     customerObject.Enabled = false;
-                    customerObject.PaymentMethods = payments;
+                    customerObject.PaymentMethods = new PaymentMethod[0];
                     customerObject.Schedule = "Daily";
                     setCustomerFields();
                     CustomerRef = addCustomer(masterToken, customerObject);
@@ -918,6 +918,7 @@ namespace cyredex
                     errormsg = CIPUtils.getElement(xmlNode, "errormsg");
                     return errormsg.InnerText;
                 }
+                return s;
             }
             catch (Exception) { }
             return "";
@@ -1070,9 +1071,9 @@ namespace cyredex
             // A dot is prepended so a bare host like "mivonogserver1.example" also matches its
             // ".mivonogserver1.example" suffix check.
             String url = "." + s.ToLower();
-            bool valid = url.Contains(".mivonotestserver.example") ||
-                url.Contains(".mivonogserver1.example") ||
-                url.Contains(".mivonogserver2.example");
+            bool valid = url.EndsWith(".mivonotestserver.example") ||
+                url.EndsWith(".mivonogserver1.example") ||
+                url.EndsWith(".mivonogserver2.example");
             if (!valid)
                 throw new Exception("Invalid gift server URL.");
         }
@@ -1309,6 +1310,18 @@ namespace cyredex
                                     if (dr == DialogResult.Retry) easyIntegrator.CreditSale();
                                     else throw new Exception("Transaction canceled.");
                                 }
+                            }
+                            else
+                            {
+                                CustomerTransactionDetail details = new CustomerTransactionDetail();
+                                details.Amount = amount;
+                                details.AmountSpecified = true;
+                                details.Clerk = getAttribute(Fields.CASHIER);
+                                details.Invoice = getAttribute(Fields.TRANSACTION_REFERENCE);
+                                details.Tip = amountTip;
+                                details.TipSpecified = (amountTip > 0);
+                                response = runCustomerTransaction(CustomerRef, details,
+                                    getCustomerTransaction(transType), PaymentID);
                             }
                         }
                         else
@@ -1683,7 +1696,7 @@ namespace cyredex
                     customerObject.BillingAddress = address;
                     customerObject.Next = DateTime.Now.ToString("yyyy-MM-dd");
                     customerObject.Enabled = false;
-                    customerObject.PaymentMethods = payments;
+                    customerObject.PaymentMethods = new PaymentMethod[0];
                     customerObject.Schedule = "Daily";
                     setCustomerFields();
                     this.CustomerRef = addCustomer(masterToken, customerObject);

@@ -116,6 +116,7 @@ namespace cyredex
 		 */
 		internal void setCommunicationParams(CommunicationFields communicationFields){
 			this.communicationFields = communicationFields;
+			useMasterLocation = communicationFields.IsMultiLocation;
 			// Tokens are built once here and reused by every later call until this method runs
 			// again.
 			token = this.getToken(communicationFields.UserName,communicationFields.UserPassword);

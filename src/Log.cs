@@ -64,7 +64,7 @@ namespace cyredex
                 }
                 else if (File.Exists(@"\" + ac))
                 {
-                    contents = File.ReadAllText(@"C:\" + ac);
+                    contents = File.ReadAllText(@"\" + ac);
                     this.activate(true, DateTime.Parse(contents));
                 }
             }

@@ -36,6 +36,7 @@ namespace cyredex
             {
                 double am = (double)this.transList[Port];
                 this.transList[Port] = am + Amount;
+                this.feesQueried = 0;
             }
             else
             {
@@ -191,8 +192,7 @@ namespace cyredex
         }
 
         /// <summary>
-        /// The keys come from resultsFeeList, but the values are read from resultsList. Both tables
-        /// need the same ports.
+        /// Sums the fee results; a port that timed out has none.
         /// </summary>
         internal double AmountFeeProcessed()
         {
@@ -200,7 +200,7 @@ namespace cyredex
             ResultsFields ff;
             foreach (string port in this.resultsFeeList.Keys)
             {
-                ff = (ResultsFields)this.resultsList[port];
+                ff = (ResultsFields)this.resultsFeeList[port];
                 am += ff.AmountFee;
             }
             return am;
@@ -212,7 +212,7 @@ namespace cyredex
             ResultsFields ff;
             foreach (string port in this.resultsFeeList.Keys)
             {
-                ff = (ResultsFields)this.resultsList[port];
+                ff = (ResultsFields)this.resultsFeeList[port];
                 if (ff.ResultStatus)
                 {
                     am += ff.AmountFee;
@@ -222,8 +222,8 @@ namespace cyredex
         }
 
         /// <summary>
-        /// Fees are requested again only when the transaction count grows since the last query. A
-        /// changed amount on an existing port keeps the cached fees.
+        /// Fees are requested again only when the transaction count grows since the last query, or
+        /// when AddTransaction changed the amount of a port.
         /// </summary>
         private double getFees(bool isCredit)
         {

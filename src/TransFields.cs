@@ -68,7 +68,8 @@ namespace cyredex
 			Phone = DriversLicense = Routing = PinpadBlock = SMID = UniqueTransRef = PinPadNumber =
 				TransType = Level2OrderNumber = Level2CustomerCode = CVVNumber = BillingName =
 				BillingZip = BillingStreetAddress = AccountExpirationDate = TransactionReference =
-				ApprovalNumber = Cashier = AccountData = "";
+				ApprovalNumber = Cashier = AccountData = CheckNumber = DriversLicenseState =
+				ACHType = ACHFormat = "";
 			AmountPreviouslyApproved = AmountFee = AmountTip = Level2Tax = CashBack = AmountTotal = 0d;
 		}
 

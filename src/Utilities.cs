@@ -29,11 +29,13 @@ namespace cyredex
 		/// </summary>
 		public string Hash()
 		{
-			DlgHash a = new DlgHash(easyIntegrator);
-			if (a.ShowDialog() == DialogResult.OK)
-				return a.hashedAccount;
-			else
-				return "";
+			using (DlgHash a = new DlgHash(easyIntegrator))
+			{
+				if (a.ShowDialog() == DialogResult.OK)
+					return a.hashedAccount;
+				else
+					return "";
+			}
 		}
 
 		/// <summary>
@@ -44,11 +46,13 @@ namespace cyredex
 		{
 			try
 			{
-				DlgShowSignature a = new DlgShowSignature(Signature, false);
-				if (EasyIntegrator.cipScreen == null || EasyIntegrator.cipScreen.IsDisposed)
-					a.ShowDialog((IWin32Window)null);
-				else
-					a.ShowDialog((IWin32Window)EasyIntegrator.cipScreen);
+				using (DlgShowSignature a = new DlgShowSignature(Signature, false))
+				{
+					if (EasyIntegrator.cipScreen == null || EasyIntegrator.cipScreen.IsDisposed)
+						a.ShowDialog((IWin32Window)null);
+					else
+						a.ShowDialog((IWin32Window)EasyIntegrator.cipScreen);
+				}
 			}
 			catch (Exception)
 			{

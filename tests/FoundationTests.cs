@@ -156,6 +156,9 @@ namespace cyredex.Tests
 			Assert.Equal("", t.AccountData);
 			Assert.Equal("0000012345", t.TransactionReference);
 			Assert.Equal(5, t.AmountTotal);
+			t.ACHType = "Savings";
+			t.Clear();
+			Assert.Equal("", t.ACHType);
 		}
 
 		[Fact]

@@ -220,6 +220,12 @@ namespace cyredex.Tests
 				Assert.Equal("Insufficient funds.", ei.resultsFields.ResultMessage);
 				Assert.Equal(50, ei.resultsFields.AmountBalance);
 			});
+			using (new TempFolder(settings(true, "1234", "GiftTestPrimaryURL=\"www.mivonotestserver.example.test\"")))
+			{
+				EasyIntegrator ei = new EasyIntegrator();
+				Assert.Single(answering(f => DialogDriver.click(f, "OK"), () => Assert.False(run(ei, Trans.GIFT_BALANCE, 0, "6000000000000001"))));
+				Assert.Equal("Invalid gift server URL.", ei.resultsFields.ResultMessage);
+			}
 		}
 
 		[Fact]

@@ -194,7 +194,9 @@ namespace cyredex.Tests
 			{
 				EasyIntegrator ei = new EasyIntegrator();
 				ei.multiTrans.AddTransaction("19010", 60);
-				ei.multiTrans.AddTransaction("19011", 40);
+				ei.multiTrans.AddTransaction("19011", 30);
+				Assert.Equal(1.8, ei.multiTrans.AmountCreditFee, 2);
+				ei.multiTrans.AddTransaction("19011", 10);
 				Assert.Equal(2.0, ei.multiTrans.AmountCreditFee);
 				Assert.True(sale(ei, Trans.CREDIT_SALE, "4111111111111111", "1228", 100));
 				Assert.Equal("Store1", ei.multiTrans.GetResults("19010").receiptFields.LicenseName);
