@@ -91,9 +91,9 @@ namespace cyredex
         }
 
         /// <summary>
-        /// Without forceIt, a path found earlier is reused and only closed handles are reopened.
-        /// HID enumeration is skipped and the device is assumed present. Share mode 3 is read plus
-        /// write sharing.
+        /// Without forceIt, a path found earlier is reused and only closed or invalid handles are
+        /// reopened. HID enumeration is skipped; the device counts as present while its handles are
+        /// valid. Share mode 3 is read plus write sharing.
         /// </summary>
         public bool findTheDevice(bool forceIt)
         {
@@ -110,13 +110,14 @@ namespace cyredex
 
             if (!forceIt && myDevicePathName.Length > 0)
             {
-                myDeviceDetected = true;
-                if (readHandle == null || readHandle.IsClosed)
+                if (readHandle == null || readHandle.IsClosed || readHandle.IsInvalid)
                     readHandle = FileIO.CreateFile(myDevicePathName, Constants.GENERIC_READ, 3, null, Constants.OPEN_EXISTING, Constants.FILE_FLAG_OVERLAPPED, 0);
-                if (writeHandle == null || writeHandle.IsClosed)
+                if (writeHandle == null || writeHandle.IsClosed || writeHandle.IsInvalid)
                     writeHandle = FileIO.CreateFile(myDevicePathName, Constants.GENERIC_WRITE, 3, null, Constants.OPEN_EXISTING, 0, 0);
-                success = true;
-                return true;
+                // Reopening fails while the device is away.
+                myDeviceDetected = !readHandle.IsInvalid && !writeHandle.IsInvalid;
+                success = myDeviceDetected;
+                return myDeviceDetected;
             }
 
             try
@@ -179,15 +180,15 @@ namespace cyredex
                     } while (!((myDeviceDetected | (memberIndex == devicePathName.Length))));
                 }
                 // Notifications go to FrmMy's window when there is one, so removals can reach
-                // OnDeviceChange.
+                // OnDeviceChange. Without a window the registration fails, which only loses them.
                 if (myDeviceDetected)
                 {
                     // Register for device notifications
                     // Store the handle in deviceNotificationHandle so you can stop receiving notifications when the form closes.
                     if (FrmMy == null)
-                        result = MyDeviceManagement.RegisterForDeviceNotifications(myDevicePathName, IntPtr.Zero, hidGuid, ref deviceNotificationHandle);
+                        MyDeviceManagement.RegisterForDeviceNotifications(myDevicePathName, IntPtr.Zero, hidGuid, ref deviceNotificationHandle);
                     else
-                        result = MyDeviceManagement.RegisterForDeviceNotifications(myDevicePathName, FrmMy.Handle, hidGuid, ref deviceNotificationHandle);
+                        MyDeviceManagement.RegisterForDeviceNotifications(myDevicePathName, FrmMy.Handle, hidGuid, ref deviceNotificationHandle);
 
                     // Get the device's capabilities.
                      MyHid.Capabilities = MyHid.GetDeviceCapabilities(hidHandle);

@@ -13,8 +13,8 @@ namespace cyredex
     internal class CipMSR : CipHid
     {
         /// <summary>
-        /// Lets only one read be outstanding. A tick clears it, and it is set again only after the
-        /// asynchronous read has completed.
+        /// Lets only one read be outstanding. A tick clears it, and it is set again after the
+        /// asynchronous read has completed, or at once when the tick started no read.
         /// </summary>
         private bool readyToRead=false;
         private Timer timer =null;
@@ -148,7 +148,7 @@ namespace cyredex
         /// <summary>
         /// Starts one input-report read on a thread-pool thread. GetInputReportData receives the
         /// result. The buffer length includes the report ID byte. Nothing is read when the device
-        /// declares no input report.
+        /// declares no input report; the next tick tries again.
         /// </summary>
         private void getReport()
         {
@@ -171,6 +171,8 @@ namespace cyredex
                 result = asyncMethodCaller.BeginInvoke(hidHandle, readHandle, writeHandle, ref myDeviceDetected, ref inputReportBuffer, ref success, GetInputReportData, asyncMethodCaller);
 
             }
+            else
+                readyToRead = true;
         }
 
         /// <summary>
@@ -209,7 +211,8 @@ namespace cyredex
             catch (Exception ex)
             {
                 DisplayException(Name, ex);
-                throw;
+                // Rethrown on this thread-pool thread it would end the process; polling resumes.
+                readyToRead = true;
             }
         }
 
@@ -237,6 +240,8 @@ namespace cyredex
                 {
                     getReport();
                 }
+                else
+                    readyToRead = true;
                 return;
             }
             catch (Exception ex)

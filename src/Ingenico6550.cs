@@ -300,8 +300,9 @@ namespace cyredex
         return response != DialogResult.Retry;
       } catch (Exception e) {
         CIPUtils.showException(e);
+      } finally {
+        dlgs.Dispose();
       }
-      dlgs.Dispose();
       return true;
     }
 
@@ -414,6 +415,8 @@ namespace cyredex
         }
       } catch (Exception e) {
         EasyIntegrator.log.log ("Error: " + e.Message);
+        // No signature was recorded, so the caller captures it again.
+        keepShowingSignature = false;
       } finally {
       }
       return keepShowingSignature;
@@ -511,7 +514,13 @@ namespace cyredex
         swipeFields.canceled = true;
         onSwipe(this.swipeFields);
       } else if (command == 50) {
-        swipeFields.card = parseCard (reply);
+        try {
+          swipeFields.card = parseCard (reply);
+        } catch (Exception e) {
+          // An unreadable card still ends the wait, with no card.
+          printLog (e.Message, "");
+          swipeFields.swipeError = true;
+        }
         swipeFields.card = CIPUtils.printableCharacters (swipeFields.card);
         onSwipe(this.swipeFields);
       } else {
@@ -1247,8 +1256,8 @@ namespace cyredex
     //Specify what you want to happen when the Tick event is raised.
     private void OnTimedEvent(object source, EventArgs e)
     {
-      // Ticks arriving while an asynchronous read is still pending are skipped; busy is cleared
-      // only in the read's completion.
+      // A tick arriving while an earlier one is still running is skipped; while a read is
+      // pending, readyToRead keeps a tick from starting another.
       if (busy){
         printLog("Was Busy", "");
         return;
@@ -1291,6 +1300,7 @@ namespace cyredex
         throw;
       }
       finally {
+        busy = false;
       }
 
     }
@@ -1334,10 +1344,9 @@ namespace cyredex
           return "";
         }
 
-        // Substring takes a length, not an end index, so lastIndex is used as the count of
-        // characters after STX; when STX sits at 0 this yields everything between STX and ETX plus
-        // the ETX itself, which is the span the terminal's CRC covers.
-        return value.Substring (index + 1, lastIndex);
+        // Everything between STX and ETX plus the ETX itself, which is the span the terminal's CRC
+        // covers.
+        return value.Substring (index + 1, lastIndex - index);
       } catch (Exception e) {
         printLog ("Error on extractReply. " + e.Message, "");
         return "";

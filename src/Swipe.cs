@@ -163,8 +163,9 @@ namespace cyredex
             {
                 account = obfuscateCard(account);
                 if (CIPUtils.isBlank(account)) return "";
-                SHA1 sha = SHA1.Create();
-                byte[] hash = sha.ComputeHash(Encoding.Default.GetBytes(account));
+                byte[] hash;
+                using (SHA1 sha = SHA1.Create())
+                    hash = sha.ComputeHash(Encoding.Default.GetBytes(account));
                 StringBuilder sb = new StringBuilder(hash.Length * 2);
                 foreach (byte b in hash)
                     sb.AppendFormat("{0:x2}", b);
@@ -239,8 +240,8 @@ namespace cyredex
                 //find the ";" start of track2
                 len = swipeString.IndexOf(T2_START);
                 if (len != 0 && len != 1) throw (new Exception(swipeError));
-                track1 = swipeString.Substring(1);
-                if (track1.StartsWith("B")) track1.Substring(1);
+                track1 = swipeString.Substring(len + 1);
+                if (track1.StartsWith("B")) track1 = track1.Substring(1);
 
                 len = track1.IndexOf(T2_END);
                 if (len <= 0) throw (new Exception(swipeError));

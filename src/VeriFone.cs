@@ -272,9 +272,8 @@ namespace cyredex
            sendPacket("Z40" + DeviceHelper.padZeros(debitPromptSeconds, 3),false, true);
 
 
-            // Waits debitPromptSeconds * 100 ms, e.g. 20 s gives 2000 ms, so the wait here ends
-            // well before the prompt the device shows.
-            String rtn = getPacket(debitPromptSeconds*100);
+            // Waits a little longer than the prompt the device shows, e.g. 20 s gives 22000 ms.
+            String rtn = getPacket(debitPromptSeconds*1100);
             CIPUtils.debug(rtn);
             port.write(DeviceHelper.SACK);
 

@@ -318,7 +318,8 @@ namespace cyredex
 
         /// <summary>
         /// Runs on a worker thread. It clears any stale reply, then polls until one card fills an
-        /// empty account field. That card stops the loop; a non-empty account field does not.
+        /// empty account field. That card stops the loop; a non-empty account field or a frame
+        /// without a track 2 does not.
         /// </summary>
         public void startThread()
         {
@@ -337,7 +338,7 @@ namespace cyredex
                             if (CIPUtils.isBlank(this.edtAcct.Text))
                             {
                                 this.setFields(card);
-                                if (card != null)
+                                if (this.cardSwiped)
                                     this.stop = true;
                             }
                         }

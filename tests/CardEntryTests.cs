@@ -45,7 +45,7 @@ namespace cyredex.Tests
 
 		/// <summary>
 		/// Runs a 12.50 sale of that type; onScreen acts on the card-entry screen (true once it has
-		/// acted), and a screen left open for 30 seconds is canceled so that the test fails.
+		/// acted), and a screen or message left open for 30 seconds is closed so that the test fails.
 		/// </summary>
 		private static EasyIntegrator sale(string type, Func<Form, bool> onScreen)
 		{
@@ -53,7 +53,8 @@ namespace cyredex.Tests
 			ei.transFields.AmountTotal = 12.50;
 			DateTime end = DateTime.Now.AddSeconds(30);
 			using (new DialogDriver(f => f is DlgCertificateAcceptance ? DialogDriver.click(f, DialogResult.Yes)
-				: f is DlgCardEntry && (onScreen(f) || (DateTime.Now > end && click(f, "btnClose")))))
+				: f is DlgCardEntry ? onScreen(f) || (DateTime.Now > end && click(f, "btnClose"))
+				: DateTime.Now > end && DialogDriver.click(f, "OK")))
 				ei.transaction(type);
 			return ei;
 		}
@@ -98,11 +99,17 @@ namespace cyredex.Tests
 		[Fact]
 		public void SwipeOnTheReaderIsApproved()
 		{
-			Environment.SetEnvironmentVariable("HIDSIM_DEVICES", "IDTech");
 			Environment.SetEnvironmentVariable("HIDSIM_SWIPE", SWIPE);
 			using (new TempFolder(settings("ProcessAfterSwipe=\"1\"", "CardReader=\"IDTech\">")))
 			{
-				EasyIntegrator ei = sale(Trans.CREDIT_SALE, wait);
+				// the reader is plugged in after the screen has looked for it
+				DateTime plug = DateTime.Now.AddSeconds(3);
+				EasyIntegrator ei = sale(Trans.CREDIT_SALE, f =>
+				{
+					if (DateTime.Now > plug)
+						Environment.SetEnvironmentVariable("HIDSIM_DEVICES", "IDTech");
+					return false;
+				});
 				Assert.True(ei.IsApproved(), ei.resultsFields.ResultMessage);
 				Assert.Equal(SWIPE, request(ei, "AccountData"));
 				Assert.Equal("JOHN DOE", ei.resultsFields.BillingName);
@@ -201,6 +208,10 @@ namespace cyredex.Tests
 				Assert.Equal(Trans.DEBIT_SALE, command(ei));
 				Assert.Equal("0123456789ABCDEF", request(ei, "PinpadBlock"));
 				Assert.Equal("FFFF9876543210E00001", request(ei, "SMID"));
+				// a debit card the terminal sent without its SMID
+				Environment.SetEnvironmentVariable("HIDSIM_6550_SMID", "");
+				ei = sale(Trans.CREDIT_DEBIT_SALE, wait);
+				Assert.Equal("INVALID CARD NUMBER", ei.resultsFields.ResultMessage);
 			}
 		}
 
@@ -215,6 +226,9 @@ namespace cyredex.Tests
 				Assert.Equal("Transaction canceled by user.", ei.resultsFields.ResultMessage);
 				Assert.Null(ei.docRequest);
 			}
+			Environment.SetEnvironmentVariable("HIDSIM_DEVICES", null);
+			using (new TempFolder(settings("", "CardReader=\"Ingenico6550\"><Ingenico6550 Timeout=\"2\"/>")))
+				Assert.Equal("Timed out", sale(Trans.CREDIT_SALE, wait).resultsFields.ResultMessage);
 		}
 
 		private static string pinPad()
@@ -225,7 +239,7 @@ namespace cyredex.Tests
 		[Fact]
 		public void PinPadDebitSaleSendsThePadsPinBlock()
 		{
-			using (new StandIn("stubs/serial/pinpad.py", PAD + " --choice debit", " -> "))
+			using (new StandIn("stubs/serial/pinpad.py", PAD + " --choice debit --answer-after 1", " -> "))
 			using (new TempFolder(settings("", pinPad())))
 			{
 				EasyIntegrator ei = sale(Trans.DEBIT_SALE, key("5454545454545454", "1229"));
@@ -233,6 +247,8 @@ namespace cyredex.Tests
 				Assert.Equal(Trans.DEBIT_SALE, command(ei));
 				Assert.Matches("^[0-9A-F]{16}$", request(ei, "PinpadBlock"));
 				Assert.StartsWith("FFFF9876543210E", request(ei, "SMID"));
+				// the customer answers "DEBIT?" with yes after a second
+				Assert.Matches("^[0-9A-F]{16}$", request(sale(Trans.CREDIT_DEBIT_SALE, key("5454545454545454", "1229")), "PinpadBlock"));
 			}
 		}
 
@@ -272,7 +288,8 @@ namespace cyredex.Tests
 		[Fact]
 		public void ContactlessCardIsReadAndApproved()
 		{
-			using (new StandIn("stubs/serial/vivo.py", VIVO + " --tap-after 2 --card \"%B4111111111111111^DOE/JOHN^2812101?;4111111111111111=2812101?\"", " -> "))
+			using (new StandIn("stubs/serial/vivo.py", VIVO + " --tap-after 2 --first-card \"%B4111111111111111^DOE/JOHN^2812101?\""
+				+ " --card \"%B4111111111111111^DOE/JOHN^2812101?;4111111111111111=2812101?\"", " -> "))
 			using (new TempFolder(settings("ProcessAfterSwipe=\"1\"", vivo())))
 			{
 				EasyIntegrator ei = sale(Trans.CREDIT_SALE, wait);

@@ -50,6 +50,7 @@ namespace cyredex.Tests
 			Assert.Equal("5454545454545454", Swipe.getAccount(";5454545454545454=27061010000000000000?"));
 			Assert.Equal("0627", Swipe.expMMYY);
 			Assert.Equal("", Swipe.billingName);
+			Assert.Equal("5454545454545454", Swipe.getAccount("00000;5454545454545454=27061010000000000000?"));
 			Assert.Equal("4111111111111111", Swipe.getAccount("4111111111111111"));
 			Assert.Equal("411111******1111", Swipe.maskAccount("4111111111111111"));
 			Assert.Equal("***1111", Swipe.maskAndTruncate("4111111111111111"));

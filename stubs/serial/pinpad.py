@@ -15,8 +15,9 @@ ACK, a bad one with NAK; a lone ACK from the host acknowledges the pad's last pa
 KSN: 20 hex, FFFF9876543210E and a 5-hex counter that goes up with every PIN entry.
 PINBLOCK: 16 hex; the ISO 9564 format 0 block of --pin and the PAN, then, standing in for the
 pad's key, the first 8 bytes of SHA-256(KSN, clear block, D|C, amount).
-With --mute the pad reads everything and never answers.
-Usage: pinpad.py PATH [--choice debit|credit] [--pin 1234] [--mute]
+With --mute the pad reads everything and never answers; --answer-after is how many seconds the
+customer takes to answer "DEBIT?" (0.3).
+Usage: pinpad.py PATH [--choice debit|credit] [--pin 1234] [--mute] [--answer-after SECONDS]
 """
 import argparse
 import hashlib
@@ -54,6 +55,7 @@ def main():
     ap.add_argument("--choice", choices=["debit", "credit"], default="debit")
     ap.add_argument("--pin", default="1234")
     ap.add_argument("--mute", action="store_true")
+    ap.add_argument("--answer-after", type=float, default=0.3)
     args = ap.parse_args()
     fd = open_pty(args.path)
     buf, counter = b"", 0
@@ -75,7 +77,7 @@ def main():
             os.write(fd, bytes([ACK]))
             text = packet[1:-1].decode("ascii", "replace")
             if text.startswith("Z40"):
-                time.sleep(0.3)
+                time.sleep(args.answer_after)
                 os.write(fd, framed("Z4115" if args.choice == "debit" else "Z4113"))
             elif text.startswith("70"):
                 counter += 1

@@ -15,9 +15,10 @@ Answers:
   'N' (send it again)      -> the last read's header and body again
 The card stays presented for every read. --card is written as swiped, "%track1?;track2?",
 "%track1?" or ";track2?"; the sentinels are taken off. --tap-after N answers the first N reads
-(the library's first read only clears the reader) with no card. With --bad-check-once the first
-body goes out with a wrong check.
-Usage: vivo.py PATH [--card TRACKS] [--tap-after N] [--bad-check-once]
+(the library's first read only clears the reader) with no card; --first-card, written as --card,
+is the card of the read after those, --card the one of every later read. With --bad-check-once
+the first body goes out with a wrong check.
+Usage: vivo.py PATH [--card TRACKS] [--first-card TRACKS] [--tap-after N] [--bad-check-once]
 """
 import argparse
 import os
@@ -53,6 +54,7 @@ def main():
     ap = argparse.ArgumentParser()
     ap.add_argument("path")
     ap.add_argument("--card", default="")
+    ap.add_argument("--first-card", default="")
     ap.add_argument("--tap-after", type=int, default=0)
     ap.add_argument("--bad-check-once", action="store_true")
     args = ap.parse_args()
@@ -74,7 +76,8 @@ def main():
                 if not args.card or reads <= args.tap_after:
                     os.write(fd, header("A", command))
                     continue
-                data1, data = card_data(args.card)
+                first = args.first_card and reads == args.tap_after + 1
+                data1, data = card_data(args.first_card if first else args.card)
                 body = with_check(TAG + b"D" + data.encode("latin-1"))
                 if bad:
                     body, bad = body[:-1] + bytes([body[-1] ^ 0xFF]), False
