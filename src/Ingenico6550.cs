@@ -72,8 +72,8 @@ namespace cyredex
                     EOT = char.ConvertFromUtf32(0x04),
                     ACK = char.ConvertFromUtf32(0x06),
                     NAK = char.ConvertFromUtf32(0x15),
-                    CR = char.ConvertFromUtf32(0x0F),
-                    LF = char.ConvertFromUtf32(0x0C),
+                    SI = char.ConvertFromUtf32(0x0F),
+                    FF = char.ConvertFromUtf32(0x0C),
                     DC3 = char.ConvertFromUtf32(0x13),
                     DC4 = char.ConvertFromUtf32(0x14),
                     SYN = char.ConvertFromUtf32(0x16),
@@ -98,7 +98,7 @@ namespace cyredex
       this.swipeField = swipeField;
     }
     internal bool requestSignatureCapture = true;
-    private bool showSignatureCaptured = true, debitEnebaled = true;
+    private bool showSignatureCaptured = true, debitEnabled = true;
     private int timeout = 60, signatureTimeout = 60;
     private System.Windows.Forms.Timer timer = null;
     internal bool isLooping = false;
@@ -132,7 +132,7 @@ namespace cyredex
       XmlElement config = CIPUtils.getElement (root, "Ingenico6550");
       requestSignatureCapture = CIPUtils.isTrue(config.GetAttribute("Signature"));
       showSignatureCaptured = CIPUtils.isTrue(config.GetAttribute("ShowSignature"));
-      debitEnebaled = CIPUtils.isTrue(config.GetAttribute("DebitEnabled"));
+      debitEnabled = CIPUtils.isTrue(config.GetAttribute("DebitEnabled"));
       timeout = CIPUtils.parseInt(config.GetAttribute("Timeout"), 60);
       signatureTimeout = CIPUtils.parseInt(config.GetAttribute("SignatureTimeout"),60);
 
@@ -777,7 +777,7 @@ namespace cyredex
       EasyIntegrator.log.log ("getBlock");
 
       if (MyHid.Capabilities.InputReportByteLength > 0) {
-        bool NoSuccess = false;
+        bool success = false;
         byte[] readBuffer = new byte[MyHid.Capabilities.InputReportByteLength];
         Hid.InputReportViaInterruptTransfer hidReport;
         var msTimedOut = 0;
@@ -787,9 +787,9 @@ namespace cyredex
         while (!needsMoreText) {
           hidReport = new Hid.InputReportViaInterruptTransfer ();
           hidReport.Read (hidHandle, readHandle, writeHandle, ref this.myDeviceDetected,
-                               ref readBuffer, ref NoSuccess); // Read an Input report.
+                               ref readBuffer, ref success); // Read an Input report.
 
-          if (NoSuccess)
+          if (success)
           {
             EasyIntegrator.log.log ("success");
             var additionalText = System.Text.Encoding.ASCII.GetString (readBuffer);
@@ -891,11 +891,11 @@ namespace cyredex
     private void sendBlock(String block)
     {
       byte[] outputReportBuffer = null;  	// Holds the report data
-      bool NoSuccess = false;
+      bool success = false;
 
       try
       {
-    	NoSuccess = false;
+    	success = false;
 
         // Don't continue if the device's handles are invalid.
         if ((!readHandle.IsInvalid & !writeHandle.IsInvalid)) {
@@ -906,8 +906,8 @@ namespace cyredex
             outputReportBuffer[0] = 2;  // The first byte is the Report ID
             // Convert.ToByte throws on lengths over 255; sendCommand only ever passes 30
             // characters or fewer.
-            var bloqueLength = Convert.ToByte(block.Length);
-            outputReportBuffer[1] = bloqueLength;
+            var blockLength = Convert.ToByte(block.Length);
+            outputReportBuffer[1] = blockLength;
 
             //Prepare buffer to send Output report
             //We need to copy all characters in block to the outputReportBuffer, starting at index 2.
@@ -917,7 +917,7 @@ namespace cyredex
             var oReport = new Hid.OutputReportViaInterruptTransfer();
 
             #region Write
-            NoSuccess = oReport.Write(outputReportBuffer, writeHandle);
+            success = oReport.Write(outputReportBuffer, writeHandle);
             #endregion
 
           }

@@ -186,8 +186,8 @@ namespace cyredex
                 return account;
             }
             String swipeString = swipe.ToUpper();
-            String track2 = "";
             String track1 = "";
+            String track2 = "";
             bool certain1 = swipe.IndexOf(T1_START) >= 0;
             bool certain2 = swipe.IndexOf(T2_START) >= 0;
             if (certain1)
@@ -218,48 +218,48 @@ namespace cyredex
             if (certain1)
             {
                 //find the closing "?"
-                track2 = swipeString.Substring(1);
-                if (track2.StartsWith("B")) track2 = track2.Substring(1);
+                track1 = swipeString.Substring(1);
+                if (track1.StartsWith("B")) track1 = track1.Substring(1);
 
-                len = track2.IndexOf(T1_END);
+                len = track1.IndexOf(T1_END);
                 if (len <= 0) throw (new Exception(swipeError));
 
                 //find the ";" start of track2
-                swipeString = track2.Substring(len + 1);
-                track2 = track2.Substring(0, len);
+                swipeString = track1.Substring(len + 1);
+                track1 = track1.Substring(0, len);
                 len = swipeString.IndexOf(T2_START);
                 if (len < 0) throw (new Exception(swipeError));
-                track1 = swipeString.Substring(len + 1);
+                track2 = swipeString.Substring(len + 1);
 
-                len = track1.IndexOf(T2_END);
+                len = track2.IndexOf(T2_END);
                 if (len <= 0) throw (new Exception(swipeError));
-                track1 = track1.Substring(0, len);
+                track2 = track2.Substring(0, len);
             }
             else
             {
                 //find the ";" start of track2
                 len = swipeString.IndexOf(T2_START);
                 if (len != 0 && len != 1) throw (new Exception(swipeError));
-                track1 = swipeString.Substring(len + 1);
-                if (track1.StartsWith("B")) track1 = track1.Substring(1);
+                track2 = swipeString.Substring(len + 1);
+                if (track2.StartsWith("B")) track2 = track2.Substring(1);
 
-                len = track1.IndexOf(T2_END);
+                len = track2.IndexOf(T2_END);
                 if (len <= 0) throw (new Exception(swipeError));
-                track1 = track1.Substring(0, len);
+                track2 = track2.Substring(0, len);
             }
 
             //find the "=" ending accound no. - beginning to mm/yy
-            len = track1.IndexOf("=");
+            len = track2.IndexOf("=");
             if (len <= 0) throw (new Exception(swipeError));
-            swipeString = track1.Substring(0, len);
-            expMMYY = switchExpDate(track1.Substring(len + 1, 4));
+            swipeString = track2.Substring(0, len);
+            expMMYY = switchExpDate(track2.Substring(len + 1, 4));
 
-            if (track2 != null && track2.Length > 0)
+            if (track1 != null && track1.Length > 0)
             {
                 //see if billing name present
-                len = track2.IndexOf("^");
+                len = track1.IndexOf("^");
                 if (len < 0) throw (new Exception(swipeError));
-                String strBilling = track2.Substring(len + 1);
+                String strBilling = track1.Substring(len + 1);
                 len = strBilling.IndexOf("^");
                 if (len < 0) throw (new Exception(swipeError));
                 strBilling = strBilling.Substring(0, len);

@@ -53,7 +53,7 @@ namespace cyredex
         }
         delegate void MarshalToButton();
 
-        private void myMarshalToButtin()
+        private void myMarshalToButton()
         { 
         }
         public override String getName()
