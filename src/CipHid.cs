@@ -93,7 +93,7 @@ namespace cyredex
         /// <summary>
         /// Without forceIt, a path found earlier is reused and only closed or invalid handles are
         /// reopened. HID enumeration is skipped; the device counts as present while its handles are
-        /// valid. Share mode 3 is read plus write sharing.
+        /// valid.
         /// </summary>
         public bool findTheDevice(bool forceIt)
         {
@@ -111,9 +111,9 @@ namespace cyredex
             if (!forceIt && myDevicePathName.Length > 0)
             {
                 if (readHandle == null || readHandle.IsClosed || readHandle.IsInvalid)
-                    readHandle = FileIO.CreateFile(myDevicePathName, Constants.GENERIC_READ, 3, null, Constants.OPEN_EXISTING, Constants.FILE_FLAG_OVERLAPPED, 0);
+                    readHandle = FileIO.CreateFile(myDevicePathName, Constants.GENERIC_READ, Constants.FILE_SHARE_READ | Constants.FILE_SHARE_WRITE, null, Constants.OPEN_EXISTING, Constants.FILE_FLAG_OVERLAPPED, 0);
                 if (writeHandle == null || writeHandle.IsClosed || writeHandle.IsInvalid)
-                    writeHandle = FileIO.CreateFile(myDevicePathName, Constants.GENERIC_WRITE, 3, null, Constants.OPEN_EXISTING, 0, 0);
+                    writeHandle = FileIO.CreateFile(myDevicePathName, Constants.GENERIC_WRITE, Constants.FILE_SHARE_READ | Constants.FILE_SHARE_WRITE, null, Constants.OPEN_EXISTING, 0, 0);
                 // Reopening fails while the device is away.
                 myDeviceDetected = !readHandle.IsInvalid && !writeHandle.IsInvalid;
                 success = myDeviceDetected;

@@ -133,7 +133,7 @@ namespace cyredex
         /// </summary>
         private void cleanSwipe(ref string text)
         {
-            char chr = (char)37;
+            char chr = '%';
             while (text.Length>0 && text[0]!=chr)
                 text=text.Remove(0,1);
             int i=0;

@@ -840,15 +840,15 @@ namespace cyredex
             // When the HID handle has closed, the read and write handles are reopened on the
             // stored device path; an invalid read handle aborts with an exception.
             if (hidHandle.IsClosed) {
-              readHandle = FileIO.CreateFile(myDevicePathName, unchecked((Int32)0x80000000),
-                              3, null, 3,
-                              0x40000000, 0);
+              readHandle = FileIO.CreateFile(myDevicePathName, Constants.GENERIC_READ,
+                              Constants.FILE_SHARE_READ | Constants.FILE_SHARE_WRITE, null, Constants.OPEN_EXISTING,
+                              Constants.FILE_FLAG_OVERLAPPED, 0);
               if (readHandle.IsInvalid)
                 throw new Exception("Device Error");
 
-              writeHandle = FileIO.CreateFile(myDevicePathName, 0x40000000,
-                                3, null,
-                                3, 0, 0);
+              writeHandle = FileIO.CreateFile(myDevicePathName, Constants.GENERIC_WRITE,
+                                Constants.FILE_SHARE_READ | Constants.FILE_SHARE_WRITE, null,
+                                Constants.OPEN_EXISTING, 0, 0);
             }
           }
           printLog ("blockReply: ", blockReply);

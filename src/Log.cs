@@ -18,7 +18,7 @@ namespace cyredex
         internal string lastException = "";
         private string path = K_PATH + @"\";
         private string ext = ".log";
-        private int sizeLimit = 0x1770;
+        private int sizeLimit = 6000;
         private int lines = 0;
 
         internal Log()

@@ -10,7 +10,7 @@ namespace cyredex
 
     /// <summary>
     /// Reads card data from a serial reader by sending request frames and parsing the reply frames.
-    /// Both constructors open the port at 19200 baud (0x4b00), 8 data bits, no parity, one stop
+    /// Both constructors open the port at 19200 baud, 8 data bits, no parity, one stop
     /// bit.
     /// </summary>
     internal class VivoTech
@@ -44,7 +44,7 @@ namespace cyredex
                 this.lblCardType = null;
                 this.edtExpDate = null;
                 this.easyIntegrator = easyIntegrator;
-                this.port = new CIPSerialPort(comPort, 0x4b00, Parity.None, 8, StopBits.One);
+                this.port = new CIPSerialPort(comPort, 19200, Parity.None, 8, StopBits.One);
                 this.port.Encoding = Encoding.Default;
             }
             catch (Exception ex)
@@ -68,7 +68,7 @@ namespace cyredex
             this.swipe = "";
             try
             {
-                this.port = new CIPSerialPort(comPort, 0x4b00, Parity.None, 8, StopBits.One);
+                this.port = new CIPSerialPort(comPort, 19200, Parity.None, 8, StopBits.One);
                 this.port.Encoding = Encoding.Default;
             }
             catch (Exception ex)
@@ -85,7 +85,7 @@ namespace cyredex
         internal void discard()
         {
 
-            this.getCard(0x3e8, false);
+            this.getCard(1000, false);
         }
 
         /// <summary>
@@ -110,7 +110,7 @@ namespace cyredex
                     frame.setReadData();
                 }
                 this.sendFrame(frame);
-                VivoFrame f = this.getFrame(0x3e8);
+                VivoFrame f = this.getFrame(1000);
                 if (f == null)
                 {
                     return null;
@@ -198,7 +198,7 @@ namespace cyredex
                         if (!port.isEmpty())
                         {
                             msgin += port.fetchBuffer(16 - msgin.Length);
-                            if (msgin.Length == 0x10)
+                            if (msgin.Length == 16)
                             {
                                 frame.setInfo(msgin);
                                 return frame;
@@ -332,7 +332,7 @@ namespace cyredex
                 {
                     if (!this.pause)
                     {
-                        card = this.getCard(0x3e8, false);
+                        card = this.getCard(1000, false);
                         if (card != null)
                         {
                             if (CIPUtils.isBlank(this.edtAcct.Text))
@@ -383,7 +383,7 @@ namespace cyredex
                 {
                     this.closePort();
                 }
-                this.port = new CIPSerialPort(comPort, 0x4b00, Parity.None, 8, StopBits.One);
+                this.port = new CIPSerialPort(comPort, 19200, Parity.None, 8, StopBits.One);
                 this.port.Encoding = Encoding.Default;
                 this.port.Open();
                 VivoFrame f = new VivoFrame();
@@ -404,7 +404,7 @@ namespace cyredex
             {
                 if (wasOpen)
                 {
-                    this.port = new CIPSerialPort(this.portName, 0x4b00, Parity.None, 8, StopBits.One);
+                    this.port = new CIPSerialPort(this.portName, 19200, Parity.None, 8, StopBits.One);
                     this.port.Encoding = Encoding.Default;
                     this.openPort();
                 }
