@@ -256,7 +256,7 @@ namespace cyredex
                 inFeatureReportBuffer = null;
                 if ((MyHid.Capabilities.FeatureReportByteLength > 0))
                 {
-                    outFeatureReportBuffer = new byte[MyHid.Capabilities.FeatureReportByteLength - 1 + 1];
+                    outFeatureReportBuffer = new byte[MyHid.Capabilities.FeatureReportByteLength];
                     // Store the report ID in the first byte of the buffer:
                     outFeatureReportBuffer[0] = 0;
 
@@ -281,7 +281,7 @@ namespace cyredex
 
                     if ((MyHid.Capabilities.FeatureReportByteLength > 0))
                     {
-                        inFeatureReportBuffer = new byte[MyHid.Capabilities.FeatureReportByteLength - 1 + 1];
+                        inFeatureReportBuffer = new byte[MyHid.Capabilities.FeatureReportByteLength];
                     }
 
                     // The read can clear myDeviceDetected through the ref argument.

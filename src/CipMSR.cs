@@ -158,7 +158,7 @@ namespace cyredex
             if ((MyHid.Capabilities.InputReportByteLength > 0))
             {
                 // Set the size of the Input report buffer. 
-                inputReportBuffer = new byte[MyHid.Capabilities.InputReportByteLength - 1 + 1];
+                inputReportBuffer = new byte[MyHid.Capabilities.InputReportByteLength];
 
                 // Read an Input report from the device using interrupt transfers.
                 IAsyncResult result = null;
@@ -181,7 +181,6 @@ namespace cyredex
         /// </summary>
         private void GetInputReportData(IAsyncResult ar)
         {
-            var byteValue = default(string);
             int index;
             byte[] inputReportBuffer = null;
             bool success = false;
@@ -198,8 +197,6 @@ namespace cyredex
                     {
                         if (inputReportBuffer[index] > 0)
                         {
-                            // Retrieve the report data. Show it in hexadecimal.
-                            byteValue = String.Format("{0:X2} ", inputReportBuffer[index]);
                             s += Convert.ToChar(inputReportBuffer[index]);
                         }
                     }
@@ -219,8 +216,7 @@ namespace cyredex
         private void MyMarshalToForm(string action, string textToDisplay)
         {
             object[] args = { action, textToDisplay };
-            MarshalToForm ie = null;
-            ie = new MarshalToForm(AccessForm);
+            MarshalToForm ie = new MarshalToForm(AccessForm);
             // A read that ends after the form has closed is dropped: Invoke would throw.
             if (!FrmMy.IsHandleCreated)
                 return;

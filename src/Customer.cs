@@ -400,7 +400,7 @@ namespace cyredex
 
         private void setComments(TransactionDetail transDetails, bool addRunningMode)
         {
-            transDetails.Comments = Environment.MachineName.ToString() + " / DLL " + EasyIntegrator.GetVersion(true);
+            transDetails.Comments = Environment.MachineName + " / DLL " + EasyIntegrator.GetVersion(true);
         }
 
         /// <summary>
@@ -1538,7 +1538,7 @@ namespace cyredex
                 details.Invoice = easyIntegrator.transFields.TransactionReference.ToUpper();
                 details.Tip = easyIntegrator.transFields.AmountTip;
                 details.TipSpecified = (easyIntegrator.transFields.AmountTip > 0);
-                details.Comments = Environment.MachineName.ToString() + " / " + EasyIntegrator.GetVersion(false);
+                details.Comments = Environment.MachineName + " / " + EasyIntegrator.GetVersion(false);
                 ret = runCustomerTransaction(CustomerRef, details, command, PaymentID);
                 populateResults(ret);
                 easyIntegrator.resultsFields.TransactionType = transType;

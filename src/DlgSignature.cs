@@ -135,7 +135,6 @@ namespace cyredex
 			i = 0;
 			x[i] = -11;
 			y[i] = -11;
-            string debug = "";
 			i = i + 1;
 
             for (p = 0; p < j; p++)

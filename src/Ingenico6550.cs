@@ -269,7 +269,6 @@ namespace cyredex
     internal void sendResult(bool isApproved, String approvalResult) {
       EasyIntegrator.log.log("sendResult");
       String appr = "", disp = "", dt = "";
-      var d = DateTime.Today;
 
       if (!isActivated)
         return;
@@ -1055,16 +1054,13 @@ namespace cyredex
 
     private String parseCard(String cmd) {
       String sTrack2, cmdType, trans;
-      int index;
       char trk;
       String result = "Error";
       try {
         removeSpecialChar(ref cmd, CAN);
         var arr = cmd.Split(new Char[] { '.' });
         var reply = arr[1];
-        index = reply.IndexOf(cFS);
         arr = reply.Split(new Char[] { cFS });
-        index = reply.IndexOf(cFS);
         if (arr.Length < 4)
           throw new Exception("Invalid entry.");
         var room = arr[0];
@@ -1165,8 +1161,6 @@ namespace cyredex
       bool success = false;
       try
       {
-      	// The Input report buffer stores the first byte and received data.
-          var read = new Hid.InputReportViaControlTransfer();
         ReadInputReportDelegate del = (ReadInputReportDelegate)ar.AsyncState;
         del.EndInvoke(ref myDeviceDetected, ref readBuffer, ref success, ar);
 
@@ -1313,10 +1307,8 @@ namespace cyredex
       try
       {
         object[] myArray = { action, textToDisplay };
-        MarshalToForm myDelegate = null;
+        MarshalToForm myDelegate = new MarshalToForm(AccessForm);
 
-            myDelegate = new MarshalToForm(AccessForm);
-        
         // A read that ends after the form has closed is dropped: Invoke would throw.
         if (!FrmMy.IsHandleCreated)
           return;

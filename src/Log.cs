@@ -82,7 +82,6 @@ namespace cyredex
             int lastNumber = 0;
             try
             {
-                int pos;
                 if (!path.EndsWith(@"\"))
                 {
                     path = path + @"\";
@@ -95,7 +94,6 @@ namespace cyredex
                     try
                     {
                         string file = s.Substring(posExt);
-                        pos = file.IndexOf(".log");
                         file = file.Substring(0, file.Length - 4);
                         num = int.Parse(file);
                         if (num > lastNumber)

@@ -49,9 +49,9 @@ namespace cyredex
 				using (DlgShowSignature a = new DlgShowSignature(Signature, false))
 				{
 					if (EasyIntegrator.cipScreen == null || EasyIntegrator.cipScreen.IsDisposed)
-						a.ShowDialog((IWin32Window)null);
+						a.ShowDialog(null);
 					else
-						a.ShowDialog((IWin32Window)EasyIntegrator.cipScreen);
+						a.ShowDialog(EasyIntegrator.cipScreen);
 				}
 			}
 			catch (Exception)
@@ -80,10 +80,6 @@ namespace cyredex
 			catch (Exception)
 			{
 				return false;
-			}
-			finally
-			{
-				a = null;
 			}
 		}
 

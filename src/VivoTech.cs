@@ -189,9 +189,7 @@ namespace cyredex
                 VivoFrame frame = new VivoFrame();
                 double totalTime = 0.0;
                 string msgin = "";
-                bool noData = false;
-                bool hasData = false;
-                while (totalTime < ((double)ms))
+                while (totalTime < ms)
                 {
                     try
                     {
@@ -246,11 +244,6 @@ namespace cyredex
         {
             this.port.clear();
             string toSend = vf.getPacket();
-            int x = 0;
-            foreach (char i in toSend)
-            {
-                x = i;
-            }
             this.port.writePlain(toSend);
         }
 
@@ -263,8 +256,7 @@ namespace cyredex
             if (box.InvokeRequired)
             {
                 BoxTextDelegate method = new BoxTextDelegate(setText);
-                TextBox box2 = box;
-                box2.BeginInvoke(method, new object[] { box, s });
+                box.BeginInvoke(method, new object[] { box, s });
             }
             else if (box.Text.Length == 0)
             {
@@ -278,8 +270,7 @@ namespace cyredex
             if (label.InvokeRequired)
             {
                 LabelCaptionDelegate method = new LabelCaptionDelegate(setText);
-                Label label2 = label;
-                label2.BeginInvoke(method, new object[] { label, s });
+                label.BeginInvoke(method, new object[] { label, s });
             }
             else
             {

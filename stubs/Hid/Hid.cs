@@ -86,10 +86,6 @@ namespace cyredex
             }
         }
 
-        public class InputReportViaControlTransfer : InputReportViaInterruptTransfer
-        {
-        }
-
         public class OutputReportViaInterruptTransfer
         {
             public bool Write(byte[] outputReportBuffer, SafeFileHandle writeHandle)
